@@ -1,0 +1,1560 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class House
+{
+	private static House _instance = new House();
+
+	public bool isqueding;
+
+	private DateTime mubiaotime;
+
+	public DateTime jiangli;
+
+	public List<Furniture> furnitures = new List<Furniture>();
+
+	public Transform transform;
+
+	private List<GameObject> scenelist = new List<GameObject>();
+
+	public int FunrNum;
+
+	private MonoComponent mono;
+
+	private DateTime starttime;
+
+	public int issonglitwo;
+
+	public bool IsUpdate = true;
+
+	private float timer;
+
+	public List<Transform> scenepos1 = new List<Transform>();
+
+	public List<Transform> scenepos2 = new List<Transform>();
+
+	public List<Transform> scenepos3 = new List<Transform>();
+
+	public List<Transform> scenepos4 = new List<Transform>();
+
+	public List<Furniture> scenehaspos1 = new List<Furniture>();
+
+	public List<Furniture> scenehaspos2 = new List<Furniture>();
+
+	public List<Furniture> scenehaspos3 = new List<Furniture>();
+
+	public List<Furniture> scenehaspos4 = new List<Furniture>();
+
+	public List<HouseCat> scene1cat = new List<HouseCat>();
+
+	public List<HouseCat> scene2cat = new List<HouseCat>();
+
+	public List<HouseCat> scene3cat = new List<HouseCat>();
+
+	public List<HouseCat> scene4cat = new List<HouseCat>();
+
+	public List<Furniture> havefurns = new List<Furniture>();
+
+	public int time = 1;
+
+	public List<Vector3> hasVec = new List<Vector3>();
+
+	public bool once = true;
+
+	public bool isongli;
+
+	public bool ishaogan;
+
+	private float jiange = 8f;
+
+	public int songdaoju = 15;
+
+	public int hangandu = 15;
+
+	public List<int> furnid = new List<int>();
+
+	public static House GetInstance()
+	{
+		return House._instance;
+	}
+
+	public void Clear()
+	{
+	}
+
+	public void RandomSay()
+	{
+		int num = this.RandomCat();
+		HouseCat houstCAt = HouseChooseCatPanel.GetInstance().GetHoustCAt(num);
+		if (!houstCAt.t.activeSelf && houstCAt.hasfeed)
+		{
+			CatInfo cat = DataManager.GetInstance().GetCat(num);
+			string texts = cat.housetalk[UnityEngine.Random.Range(0, cat.housetalk.Count)];
+			if (houstCAt.transform.localPosition.x < -5f)
+			{
+				houstCAt.t = UIControl.GetInstance().InitSayHouse2(houstCAt.transform.FindChild("head").position + new Vector3(1f, 1f, 0f), texts);
+			}
+			else
+			{
+				houstCAt.t = UIControl.GetInstance().InitSayHouse(houstCAt.transform.FindChild("head").position + new Vector3(-1f, 1f, 0f), texts);
+			}
+		}
+	}
+
+	public void Update(float sincestartup)
+	{
+		if (this.IsUpdate)
+		{
+			if (this.RandomCat() != 0)
+			{
+				if (Time.realtimeSinceStartup - this.timer >= this.jiange)
+				{
+					this.timer = Time.realtimeSinceStartup;
+					this.RandomSay();
+				}
+				if (GetSeverTime.GetInstance().GetTime() >= DataManager.GetInstance().catsavedata.account.housegifttime.AddMinutes(4.0) && UIControl.CanExitGame)
+				{
+					DataManager.GetInstance().SetHouseGiftTime(0);
+					if (UnityEngine.Random.Range(0, 100) < this.songdaoju)
+					{
+						int num = this.RandomCat();
+						if (num != 0)
+						{
+							CatInfo cat = DataManager.GetInstance().GetCat(num);
+							CatGiftInfo cat2 = new CatGiftInfo();
+							switch (cat.quality)
+							{
+							case CatQuality.C:
+								cat2 = DataManager.GetInstance().catdata.qualityzero[UnityEngine.Random.Range(0, DataManager.GetInstance().catdata.qualityzero.Count)];
+								break;
+							case CatQuality.B:
+								cat2 = DataManager.GetInstance().catdata.qualityone[UnityEngine.Random.Range(0, DataManager.GetInstance().catdata.qualityone.Count)];
+								break;
+							case CatQuality.A:
+								cat2 = DataManager.GetInstance().catdata.qualitytwo[UnityEngine.Random.Range(0, DataManager.GetInstance().catdata.qualitytwo.Count)];
+								break;
+							case CatQuality.S:
+								cat2 = DataManager.GetInstance().catdata.qualitythree[UnityEngine.Random.Range(0, DataManager.GetInstance().catdata.qualitythree.Count)];
+								break;
+							case CatQuality.SS:
+								cat2 = DataManager.GetInstance().catdata.qualityfour[UnityEngine.Random.Range(0, DataManager.GetInstance().catdata.qualityfour.Count)];
+								break;
+							}
+							bool istwo = false;
+							if (UnityEngine.Random.Range(0, 100) < this.issonglitwo)
+							{
+								istwo = true;
+							}
+							this.Songli(num, cat2, istwo);
+							DataManager.GetInstance().SetHouseGiftTime(30);
+						}
+					}
+					else if (UnityEngine.Random.Range(0, 100) < this.hangandu)
+					{
+						int catid = this.RandomCatAddFavor();
+						if (catid != 0)
+						{
+							this.Manzu(catid, 10);
+							DataManager.GetInstance().SetHouseGiftTime(30);
+						}
+					}
+				}
+			}
+		}
+	}
+
+	public void CreateHead()
+	{
+		for (int i = 0; i < PutCatPanel.GetInstance().catobj.Count; i++)
+		{
+			if (PutCatPanel.GetInstance().catobj[i].hasfeed)
+			{
+				if (PutCatPanel.GetInstance().catobj[i].catneedpanel.transform)
+				{
+					PutCatPanel.GetInstance().catobj[i].hasfeed = false;
+					UnityEngine.Object.Destroy(PutCatPanel.GetInstance().catobj[i].catneedpanel.transform.gameObject);
+				}
+				else
+				{
+					UnityEngine.Debug.Log("头像没了");
+				}
+			}
+		}
+		switch (DataManager.GetInstance().catsavedata.account.indoorscene)
+		{
+		case 1:
+			if (House.GetInstance().scene1cat.Count > 0)
+			{
+				for (int k = 0; k < House.GetInstance().scene1cat.Count; k++)
+				{
+					if (House.GetInstance().scene1cat[k].hasfeed)
+					{
+						House.GetInstance().scene1cat[k].hasfeed = false;
+						if (House.GetInstance().scene1cat[k].catneedpanel.transform)
+						{
+							UnityEngine.Object.Destroy(House.GetInstance().scene1cat[k].catneedpanel.transform.gameObject);
+						}
+					}
+				}
+			}
+			break;
+		case 2:
+			if (House.GetInstance().scene2cat.Count > 0)
+			{
+				for (int l = 0; l < House.GetInstance().scene2cat.Count; l++)
+				{
+					if (House.GetInstance().scene2cat[l].hasfeed)
+					{
+						House.GetInstance().scene2cat[l].hasfeed = false;
+						if (House.GetInstance().scene2cat[l].catneedpanel.transform)
+						{
+							UnityEngine.Object.Destroy(House.GetInstance().scene2cat[l].catneedpanel.transform.gameObject);
+						}
+					}
+				}
+			}
+			break;
+		case 3:
+			if (House.GetInstance().scene3cat.Count > 0)
+			{
+				for (int m = 0; m < House.GetInstance().scene3cat.Count; m++)
+				{
+					if (House.GetInstance().scene3cat[m].hasfeed)
+					{
+						House.GetInstance().scene3cat[m].hasfeed = false;
+						if (House.GetInstance().scene3cat[m].catneedpanel.transform)
+						{
+							UnityEngine.Object.Destroy(House.GetInstance().scene3cat[m].catneedpanel.transform.gameObject);
+						}
+					}
+				}
+			}
+			break;
+		case 4:
+			if (House.GetInstance().scene4cat.Count > 0)
+			{
+				for (int n = 0; n < House.GetInstance().scene4cat.Count; n++)
+				{
+					if (House.GetInstance().scene4cat[n].hasfeed)
+					{
+						House.GetInstance().scene4cat[n].hasfeed = false;
+						if (House.GetInstance().scene4cat[n].catneedpanel.transform)
+						{
+							UnityEngine.Object.Destroy(House.GetInstance().scene4cat[n].catneedpanel.transform.gameObject);
+						}
+					}
+				}
+			}
+			break;
+		}
+		if (PutCatPanel.GetInstance().catobj.Count > 0)
+		{
+			for (int num = 0; num < PutCatPanel.GetInstance().catobj.Count; num++)
+			{
+				int randomByCatinfo = GameManager.GetRandomByCatinfo(PutCatPanel.GetInstance().catobj[num].getCatInfo());
+				if (UnityEngine.Random.Range(1, 101) <= randomByCatinfo)
+				{
+					PutCatPanel.GetInstance().catobj[num].RefNeed((CatNeedType)UnityEngine.Random.Range(1, 4));
+				}
+			}
+		}
+		switch (DataManager.GetInstance().catsavedata.account.indoorscene)
+		{
+		case 1:
+			if (House.GetInstance().scene1cat.Count > 0)
+			{
+				for (int num2 = 0; num2 < House.GetInstance().scene1cat.Count; num2++)
+				{
+					int randomByCatinfo2 = GameManager.GetRandomByCatinfo(this.scene1cat[num2].getCatInfo());
+					if (UnityEngine.Random.Range(1, 101) <= randomByCatinfo2)
+					{
+						House.GetInstance().scene1cat[num2].RefNeed((CatNeedType)UnityEngine.Random.Range(1, 4));
+					}
+				}
+			}
+			break;
+		case 2:
+			if (House.GetInstance().scene2cat.Count > 0)
+			{
+				for (int num3 = 0; num3 < House.GetInstance().scene2cat.Count; num3++)
+				{
+					int randomByCatinfo3 = GameManager.GetRandomByCatinfo(this.scene2cat[num3].getCatInfo());
+					if (UnityEngine.Random.Range(1, 101) <= randomByCatinfo3)
+					{
+						House.GetInstance().scene2cat[num3].RefNeed((CatNeedType)UnityEngine.Random.Range(1, 4));
+					}
+				}
+			}
+			break;
+		case 3:
+			if (House.GetInstance().scene3cat.Count > 0)
+			{
+				for (int num4 = 0; num4 < House.GetInstance().scene3cat.Count; num4++)
+				{
+					int randomByCatinfo4 = GameManager.GetRandomByCatinfo(this.scene3cat[num4].getCatInfo());
+					if (UnityEngine.Random.Range(1, 101) <= randomByCatinfo4)
+					{
+						House.GetInstance().scene3cat[num4].RefNeed((CatNeedType)UnityEngine.Random.Range(1, 4));
+					}
+				}
+			}
+			break;
+		case 4:
+			if (House.GetInstance().scene4cat.Count > 0)
+			{
+				for (int num5 = 0; num5 < House.GetInstance().scene4cat.Count; num5++)
+				{
+					int randomByCatinfo5 = GameManager.GetRandomByCatinfo(this.scene4cat[num5].getCatInfo());
+					if (UnityEngine.Random.Range(1, 101) <= randomByCatinfo5)
+					{
+						House.GetInstance().scene4cat[num5].RefNeed((CatNeedType)UnityEngine.Random.Range(1, 4));
+					}
+				}
+			}
+			break;
+		}
+		HouseOperationPanel.GetInstance().SetRedPointChooseCat();
+	}
+
+	public void DelHead()
+	{
+		if (PutCatPanel.GetInstance().catobj.Count > 0)
+		{
+			for (int i = 0; i < PutCatPanel.GetInstance().catobj.Count; i++)
+			{
+				if (PutCatPanel.GetInstance().catobj[i].hasfeed)
+				{
+					PutCatPanel.GetInstance().catobj[i].hasfeed = false;
+					if (PutCatPanel.GetInstance().catobj[i].catneedpanel.transform)
+					{
+						UnityEngine.Object.Destroy(PutCatPanel.GetInstance().catobj[i].catneedpanel.transform.gameObject);
+					}
+				}
+			}
+		}
+		switch (DataManager.GetInstance().catsavedata.account.indoorscene)
+		{
+		case 1:
+			if (House.GetInstance().scene1cat.Count > 0)
+			{
+				for (int j = 0; j < House.GetInstance().scene1cat.Count; j++)
+				{
+					if (House.GetInstance().scene1cat[j].hasfeed)
+					{
+						House.GetInstance().scene1cat[j].hasfeed = false;
+						if (House.GetInstance().scene1cat[j].catneedpanel.transform)
+						{
+							UnityEngine.Object.Destroy(House.GetInstance().scene1cat[j].catneedpanel.transform.gameObject);
+						}
+					}
+				}
+			}
+			break;
+		case 2:
+			if (House.GetInstance().scene2cat.Count > 0)
+			{
+				for (int k = 0; k < House.GetInstance().scene2cat.Count; k++)
+				{
+					if (House.GetInstance().scene2cat[k].hasfeed)
+					{
+						House.GetInstance().scene2cat[k].hasfeed = false;
+						if (House.GetInstance().scene2cat[k].catneedpanel.transform)
+						{
+							UnityEngine.Object.Destroy(House.GetInstance().scene2cat[k].catneedpanel.transform.gameObject);
+						}
+					}
+				}
+			}
+			break;
+		case 3:
+			if (House.GetInstance().scene3cat.Count > 0)
+			{
+				for (int l = 0; l < House.GetInstance().scene3cat.Count; l++)
+				{
+					if (House.GetInstance().scene3cat[l].hasfeed)
+					{
+						House.GetInstance().scene3cat[l].hasfeed = false;
+						if (House.GetInstance().scene3cat[l].catneedpanel.transform)
+						{
+							UnityEngine.Object.Destroy(House.GetInstance().scene3cat[l].catneedpanel.transform.gameObject);
+						}
+					}
+				}
+			}
+			break;
+		case 4:
+			if (House.GetInstance().scene4cat.Count > 0)
+			{
+				for (int m = 0; m < House.GetInstance().scene4cat.Count; m++)
+				{
+					if (House.GetInstance().scene4cat[m].hasfeed)
+					{
+						House.GetInstance().scene4cat[m].hasfeed = false;
+						if (House.GetInstance().scene4cat[m].catneedpanel.transform)
+						{
+							UnityEngine.Object.Destroy(House.GetInstance().scene4cat[m].catneedpanel.transform.gameObject);
+						}
+					}
+				}
+			}
+			break;
+		}
+	}
+
+	public void Manzu(int catid, int num)
+	{
+		NoticePanel.GetInstance().Notice05(DataManager.GetInstance().GetCat(catid), 10, "猫宅事件");
+		if (DataManager.GetInstance().GetCatSave(catid).lv < GameManager.catmaxlevel)
+		{
+			DataManager.GetInstance().GetRewardGift(RewardType.CAT, catid, num);
+		}
+	}
+
+	public void Songli(int catid, CatGiftInfo cgi, bool istwo)
+	{
+		global::rewardInfo rewardInfo = new global::rewardInfo();
+		rewardInfo.type = (RewardType)cgi.rewardtype;
+		rewardInfo.count = cgi.count * ((!istwo) ? 1 : 2);
+		rewardInfo.targetid = cgi.targetid;
+		DataManager.GetInstance().GetReward(rewardInfo.type, rewardInfo.targetid, rewardInfo.count);
+		NoticePanel.GetInstance().Notice06(DataManager.GetInstance().GetCat(catid), rewardInfo);
+	}
+
+	public int RandomCat()
+	{
+		int result = 0;
+		List<int> list = new List<int>();
+		list.Clear();
+		foreach (CatSave item in DataManager.GetInstance().catsavedata.catssave)
+		{
+			if (item.lv > 0)
+			{
+				if (item.putinscene)
+				{
+					list.Add(item.id);
+				}
+			}
+		}
+		if (list.Count > 0)
+		{
+			result = list[UnityEngine.Random.Range(0, list.Count)];
+		}
+		return result;
+	}
+
+	public int RandomCatAddFavor()
+	{
+		int result = 0;
+		List<int> list = new List<int>();
+		list.Clear();
+		foreach (CatSave item in DataManager.GetInstance().catsavedata.catssave)
+		{
+			if (item.lv > 0)
+			{
+				if (item.putinscene)
+				{
+					if (item.lv < GameManager.catmaxlevel)
+					{
+						list.Add(item.id);
+					}
+				}
+			}
+		}
+		if (list.Count > 0)
+		{
+			result = list[UnityEngine.Random.Range(0, list.Count)];
+		}
+		return result;
+	}
+
+	public void Init()
+	{
+		this.mono = this.transform.GetComponent<MonoComponent>();
+		this.mono.OnUpdate = this.Update;
+		for (int i = 0; i < 4; i++)
+		{
+			this.scenelist.Add(this.transform.FindChild("scene0" + (i + 1)).gameObject);
+			for (int j = 0; j < 6; j++)
+			{
+				if (i == 0)
+				{
+					this.scenepos1.Add(this.transform.FindChild("scene0" + (i + 1)).FindChild("defaultpos").FindChild((j + 1).ToString()));
+				}
+				if (i == 1)
+				{
+					this.scenepos2.Add(this.transform.FindChild("scene0" + (i + 1)).FindChild("defaultpos").FindChild((j + 1).ToString()));
+				}
+				if (i == 2)
+				{
+					this.scenepos3.Add(this.transform.FindChild("scene0" + (i + 1)).FindChild("defaultpos").FindChild((j + 1).ToString()));
+				}
+				if (i == 3)
+				{
+					this.scenepos4.Add(this.transform.FindChild("scene0" + (i + 1)).FindChild("defaultpos").FindChild((j + 1).ToString()));
+				}
+			}
+		}
+		this.RefreshHouse(DataManager.GetInstance().catsavedata.account.indoorscene);
+		this.RefreshFurniture(true, 0);
+		this.RefreshHouseCat(false);
+		this.DelHead();
+	}
+
+	public void Initpos()
+	{
+		for (int i = 0; i < 4; i++)
+		{
+			for (int j = 0; j < 6; j++)
+			{
+				if (i == 0)
+				{
+					if (!this.scenepos1.Contains(this.transform.FindChild("scene0" + (i + 1)).FindChild("defaultpos").FindChild((j + 1).ToString())))
+					{
+						this.scenepos1.Add(this.transform.FindChild("scene0" + (i + 1)).FindChild("defaultpos").FindChild((j + 1).ToString()));
+					}
+				}
+				if (i == 1)
+				{
+					if (!this.scenepos2.Contains(this.transform.FindChild("scene0" + (i + 1)).FindChild("defaultpos").FindChild((j + 1).ToString())))
+					{
+						this.scenepos2.Add(this.transform.FindChild("scene0" + (i + 1)).FindChild("defaultpos").FindChild((j + 1).ToString()));
+					}
+				}
+				if (i == 2)
+				{
+					if (!this.scenepos3.Contains(this.transform.FindChild("scene0" + (i + 1)).FindChild("defaultpos").FindChild((j + 1).ToString())))
+					{
+						this.scenepos3.Add(this.transform.FindChild("scene0" + (i + 1)).FindChild("defaultpos").FindChild((j + 1).ToString()));
+					}
+				}
+				if (i == 3)
+				{
+					if (!this.scenepos4.Contains(this.transform.FindChild("scene0" + (i + 1)).FindChild("defaultpos").FindChild((j + 1).ToString())))
+					{
+						this.scenepos4.Add(this.transform.FindChild("scene0" + (i + 1)).FindChild("defaultpos").FindChild((j + 1).ToString()));
+					}
+				}
+			}
+		}
+	}
+
+	public void RefreshHouse(int idx)
+	{
+		for (int i = 0; i < this.scenelist.Count; i++)
+		{
+			if (i + 1 == idx)
+			{
+				this.scenelist[i].SetActive(true);
+			}
+			else
+			{
+				this.scenelist[i].SetActive(false);
+			}
+		}
+	}
+
+	public void RefreshFurnitureChooseHouse()
+	{
+		for (int i = 0; i < this.furnitures.Count; i++)
+		{
+			float[] array = new float[2];
+			string scenePosStr = DataManager.GetInstance().GetFurnitureScenePosStr(i + 1, DataManager.GetInstance().GetIndoorScene());
+			string[] array2 = scenePosStr.Split(',');
+			array[0] = float.Parse(array2[0]);
+			array[1] = float.Parse(array2[1]);
+			Vector3 localPosition = Vector3.zero;
+			localPosition = new Vector3(array[0], array[1]);
+			this.furnitures[i].transform.position = localPosition;
+		}
+		this.havefurns.Clear();
+		foreach (FurnitureSave item in DataManager.GetInstance().catsavedata.furnituresave)
+		{
+			this.furnid.Clear();
+			if (item.lv > 0 && this.IsShow(item))
+			{
+				this.furnitures[item.id - 1].Show(true);
+				this.havefurns.Add(this.furnitures[item.id - 1]);
+				this.furnid.Add(item.id);
+			}
+			else
+			{
+				this.furnitures[item.id - 1].Show(false);
+			}
+		}
+		this.FunrNum = this.havefurns.Count;
+		this.jiange = 8f;
+		this.songdaoju = 15;
+		this.issonglitwo = 0;
+		this.hangandu = 15;
+		foreach (int item2 in this.furnid)
+		{
+			FurnitureInfo furniture = DataManager.GetInstance().GetFurniture(item2);
+			this.hangandu += furniture.addCatFavorProbability;
+			this.issonglitwo += furniture.addCatFindDoubleItemProbability;
+			this.songdaoju += furniture.addCatFindItemProbability;
+		}
+	}
+
+	public void RefreshHouseCat(bool b)
+	{
+		foreach (CatSave item in DataManager.GetInstance().catsavedata.catssave)
+		{
+			if (item.lv > 0)
+			{
+				if (item.putinscene)
+				{
+					this.RefreshHouseCat(item, b);
+				}
+			}
+		}
+	}
+
+	public void RefreshInfo()
+	{
+		foreach (CatSave item in DataManager.GetInstance().catsavedata.catssave)
+		{
+			if (item.lv > 0)
+			{
+				if (item.putinscene)
+				{
+					for (int i = 0; i < PutCatPanel.GetInstance().caticonpanelList.Count; i++)
+					{
+						if (PutCatPanel.GetInstance().caticonpanelList[i].id == item.id)
+						{
+							PutCatPanel.GetInstance().caticonpanelList[i].ShowInfo(true);
+							PutCatPanel.GetInstance().caticonpanelList[i].duihao.gameObject.SetActive(true);
+						}
+					}
+				}
+			}
+		}
+	}
+
+	public int FunCount()
+	{
+		int num = 0;
+		for (int i = 0; i < DataManager.GetInstance().catsavedata.furnituresave.Count; i++)
+		{
+			if (DataManager.GetInstance().catsavedata.furnituresave[i].lv > 0)
+			{
+				num++;
+			}
+		}
+		return num;
+	}
+
+	public void RefreshHouseCat(CatSave cs, bool b)
+	{
+		if (cs.putinscene)
+		{
+			Transform transform = OutSide.GetInstance().pool.Spawn("Cat0" + cs.id);
+			transform.gameObject.SetActive(true);
+			transform.parent = this.transform;
+			transform.localScale = Vector3.one;
+			if (b)
+			{
+				DataManager.GetInstance().SetHouseTime();
+			}
+			HouseCat houseCat = new HouseCat();
+			houseCat.transform = transform;
+			houseCat.id = cs.id;
+			houseCat.Init();
+			houseCat.SetSortingOrder(1);
+			for (int i = 0; i < PutCatPanel.GetInstance().caticonpanelList.Count; i++)
+			{
+				if (PutCatPanel.GetInstance().caticonpanelList[i].id == cs.id)
+				{
+					PutCatPanel.GetInstance().caticonpanelList[i].ShowInfo(true);
+				}
+			}
+			List<Furniture> nowlise = new List<Furniture>();
+			House.GetInstance().havefurns.ForEach(delegate(Furniture i)
+			{
+				nowlise.Add(i);
+			});
+			if (nowlise.Count > 0)
+			{
+				while (nowlise.Count > 0)
+				{
+					int index = UnityEngine.Random.Range(0, nowlise.Count);
+					Furniture frun = nowlise[index];
+					if (DataManager.GetInstance().GetFurniture(frun.id).cats.Contains(cs.id) && this.Have(frun) != null)
+					{
+						frun.catid = cs.id;
+						this.havefurns.Remove(frun);
+						PutCatPanel.GetInstance().hascat.Add(frun);
+						switch (DataManager.GetInstance().catsavedata.account.indoorscene)
+						{
+						case 1:
+							transform.transform.position = frun.transform.FindChild("catpos").transform.position;
+							break;
+						case 2:
+							transform.transform.position = frun.transform.FindChild("catpos2").transform.position;
+							break;
+						case 3:
+							transform.transform.position = frun.transform.FindChild("catpos3").transform.position;
+							break;
+						case 4:
+							transform.transform.position = frun.transform.FindChild("catpos4").transform.position;
+							break;
+						}
+						transform.parent = this.transform;
+						List<string> anims = DataManager.GetInstance().GetFurniture(frun.id).anims;
+						if (anims.Count > 0)
+						{
+							string text = anims[UnityEngine.Random.Range(0, anims.Count)];
+							houseCat.SetAnimation(text, true);
+						}
+						houseCat.isteshucat = false;
+						PutCatPanel.GetInstance().catobj.Add(houseCat);
+						break;
+					}
+					nowlise.Remove(frun);
+				}
+			}
+			bool flag = false;
+			CatInfo cat = DataManager.GetInstance().GetCat(cs.id);
+			if (cat.mustfurnitures.Count > 0)
+			{
+				List<int> mustfurn = new List<int>();
+				cat.mustfurnitures.ForEach(delegate(int i)
+				{
+					mustfurn.Add(i);
+				});
+				while (mustfurn.Count > 0)
+				{
+					int index2 = UnityEngine.Random.Range(0, mustfurn.Count);
+					int num = mustfurn[index2];
+					if (num != 0)
+					{
+						if (this.IsHasFrun(num) || !this.IsFurn(num))
+						{
+							mustfurn.Remove(num);
+							continue;
+						}
+						List<Vector3> vecs = new List<Vector3>();
+						Debug.Log("h" + num);
+						cat.selfposHouseDic.TryGetValue(DataManager.GetInstance().catsavedata.account.indoorscene, out vecs);
+						Vector3 vector = vecs[cat.mustfurnitures.IndexOf(num)];
+						bool flag2 = true;
+						foreach (Vector3 item in this.hasVec)
+						{
+							if (Vector3.Distance(item, vector) <= 1f)
+							{
+								flag2 = false;
+								break;
+							}
+						}
+						if (!this.hasVec.Contains(vector) && flag2)
+						{
+							flag = true;
+							this.hasVec.Add(vector);
+							Furniture furniture = new Furniture();
+							foreach (Furniture havefurn in this.havefurns)
+							{
+								if (havefurn.id == num)
+								{
+									furniture = havefurn;
+									furniture.id = num;
+									furniture.catid = cs.id;
+									furniture.transform = havefurn.transform;
+									break;
+								}
+							}
+							PutCatPanel.GetInstance().hascat.Add(furniture);
+							foreach (Furniture havefurn2 in this.havefurns)
+							{
+								if (havefurn2.id == num)
+								{
+									this.havefurns.Remove(havefurn2);
+									break;
+								}
+							}
+							transform.transform.position = vector;
+							transform.parent = this.transform;
+							if (cat.furnituresAnim.Count > 0)
+							{
+								string text2 = cat.furnituresAnim[UnityEngine.Random.Range(0, cat.furnituresAnim.Count)];
+								houseCat.SetAnimation(text2, true);
+							}
+							flag = true;
+							houseCat.isteshucat = true;
+							transform.gameObject.SetActive(true);
+							PutCatPanel.GetInstance().catobj.Add(houseCat);
+						}
+						else
+						{
+							flag = false;
+						}
+						break;
+					}
+					List<Vector3> vecs2 = new List<Vector3>();
+					Debug.Log("h" + num);
+					cat.selfposHouseDic.TryGetValue(DataManager.GetInstance().catsavedata.account.indoorscene, out vecs2);
+					Vector3 vector2 = vecs2[cat.mustfurnitures.IndexOf(num)];
+					bool flag3 = true;
+					foreach (Vector3 item2 in this.hasVec)
+					{
+						if (Vector3.Distance(item2, vector2) <= 1f)
+						{
+							flag3 = false;
+							break;
+						}
+					}
+					if (!this.hasVec.Contains(vector2) && flag3)
+					{
+						flag = true;
+						this.hasVec.Add(vector2);
+						transform.transform.position = vector2;
+						transform.parent = this.transform;
+						if (cat.furnituresAnim.Count > 0)
+						{
+							string text3 = cat.furnituresAnim[UnityEngine.Random.Range(0, cat.furnituresAnim.Count)];
+							houseCat.SetAnimation(text3, true);
+						}
+						flag = true;
+						transform.gameObject.SetActive(true);
+						houseCat.isteshucat = true;
+						houseCat.vect = vector2;
+						PutCatPanel.GetInstance().catobj.Add(houseCat);
+					}
+					else
+					{
+						flag = false;
+					}
+					break;
+				}
+			}
+			if (!flag && nowlise.Count == 0)
+			{
+				switch (DataManager.GetInstance().catsavedata.account.indoorscene)
+				{
+				case 1:
+				{
+					int index3 = UnityEngine.Random.Range(0, House.GetInstance().scenepos1.Count);
+					Debug.Log("scenepos1" + House.GetInstance().scenepos1.Count);
+					Debug.Log(index3 + "  suiji zhi ");
+					transform.transform.position = House.GetInstance().scenepos1[index3].position;
+					transform.parent = this.transform;
+					Transform transform2 = House.GetInstance().scenepos1[index3];
+					Debug.Log("家具没找到场景坐标编号" + transform2.name);
+					Furniture furniture3 = new Furniture();
+					furniture3.id = 0;
+					furniture3.catid = cs.id;
+					furniture3.transform = House.GetInstance().scenepos1[index3];
+					House.GetInstance().scenepos1.Remove(transform2);
+					House.GetInstance().scenehaspos1.Add(furniture3);
+					House.GetInstance().scene1cat.Add(houseCat);
+					break;
+				}
+				case 2:
+				{
+					int index4 = UnityEngine.Random.Range(0, House.GetInstance().scenepos2.Count);
+					Debug.Log("scenepos2" + House.GetInstance().scenepos2.Count);
+					Debug.Log(index4 + "  suiji zhi ");
+					transform.transform.position = House.GetInstance().scenepos2[index4].position;
+					transform.parent = this.transform;
+					Transform transform3 = House.GetInstance().scenepos2[index4];
+					Debug.Log("家具没找到场景坐标编号" + transform3.name);
+					Furniture furniture4 = new Furniture();
+					furniture4.id = 0;
+					furniture4.catid = cs.id;
+					furniture4.transform = House.GetInstance().scenepos2[index4];
+					House.GetInstance().scenepos2.Remove(transform3);
+					House.GetInstance().scenehaspos2.Add(furniture4);
+					House.GetInstance().scene2cat.Add(houseCat);
+					break;
+				}
+				case 3:
+				{
+					int index5 = UnityEngine.Random.Range(0, House.GetInstance().scenepos3.Count);
+					Debug.Log("scenepos1" + House.GetInstance().scenepos3.Count);
+					Debug.Log(index5 + "  suiji zhi ");
+					transform.transform.position = House.GetInstance().scenepos3[index5].position;
+					transform.parent = this.transform;
+					Transform transform4 = House.GetInstance().scenepos3[index5];
+					Debug.Log("家具没找到场景坐标编号" + transform4.name);
+					Furniture furniture5 = new Furniture();
+					furniture5.id = 0;
+					furniture5.catid = cs.id;
+					furniture5.transform = House.GetInstance().scenepos3[index5];
+					House.GetInstance().scenepos3.Remove(transform4);
+					House.GetInstance().scenehaspos3.Add(furniture5);
+					House.GetInstance().scene3cat.Add(houseCat);
+					break;
+				}
+				case 4:
+				{
+					int index6 = UnityEngine.Random.Range(0, House.GetInstance().scenepos4.Count);
+					Debug.Log("scenepos1" + House.GetInstance().scenepos4.Count);
+					Debug.Log(index6 + "  suiji zhi ");
+					transform.transform.position = House.GetInstance().scenepos4[index6].position;
+					transform.parent = this.transform;
+					Transform transform5 = House.GetInstance().scenepos4[index6];
+					Debug.Log("家具没找到场景坐标编号" + transform5.name);
+					Furniture furniture6 = new Furniture();
+					furniture6.id = 0;
+					furniture6.catid = cs.id;
+					furniture6.transform = House.GetInstance().scenepos4[index6];
+					House.GetInstance().scenepos4.Remove(transform5);
+					House.GetInstance().scenehaspos4.Add(furniture6);
+					House.GetInstance().scene4cat.Add(houseCat);
+					break;
+				}
+				}
+				if (cat.furnituresAnim.Count > 0)
+				{
+					string text4 = cat.furnituresAnim[UnityEngine.Random.Range(0, cat.furnituresAnim.Count)];
+					houseCat.SetAnimation(text4, true);
+				}
+			}
+		}
+	}
+
+	public Transform Have(Furniture f)
+	{
+		Debug.Log("报错ID" + f.transform);
+		switch (DataManager.GetInstance().catsavedata.account.indoorscene)
+		{
+		case 1:
+			return f.transform.FindChild("catpos");
+		case 2:
+			return f.transform.FindChild("catpos2");
+		case 3:
+			return f.transform.FindChild("catpos3");
+		case 4:
+			return f.transform.FindChild("catpos4");
+		default:
+			return null;
+		}
+	}
+
+	public void AddCat(CatSave cs)
+	{
+		Transform transform = OutSide.GetInstance().pool.Spawn("Cat0" + cs.id);
+		HouseCat houseCat = new HouseCat();
+		DataManager.GetInstance().SetHouseTime();
+		transform.parent = this.transform;
+		houseCat.transform = transform;
+		transform.localScale = Vector3.one;
+		houseCat.id = cs.id;
+		houseCat.Init();
+		houseCat.SetSortingOrder(1);
+		List<Furniture> nowlise = new List<Furniture>();
+		this.havefurns.ForEach(delegate(Furniture i)
+		{
+			nowlise.Add(i);
+		});
+		foreach (Vector3 item in this.hasVec)
+		{
+			Debug.Log("add qian  Vector" + item);
+		}
+		if (nowlise.Count > 0)
+		{
+			while (nowlise.Count > 0)
+			{
+				int index = UnityEngine.Random.Range(0, nowlise.Count);
+				Furniture frun = nowlise[index];
+				if (DataManager.GetInstance().GetFurniture(frun.id).cats.Contains(cs.id) && this.Have(frun) != null)
+				{
+					Debug.Log("在家具中找到");
+					frun.catid = cs.id;
+					Debug.Log("家具id" + frun.id);
+					PutCatPanel.GetInstance().hascat.Add(frun);
+					this.havefurns.Remove(frun);
+					switch (DataManager.GetInstance().catsavedata.account.indoorscene)
+					{
+					case 1:
+						transform.transform.position = frun.transform.FindChild("catpos").transform.position;
+						break;
+					case 2:
+						transform.transform.position = frun.transform.FindChild("catpos2").transform.position;
+						break;
+					case 3:
+						transform.transform.position = frun.transform.FindChild("catpos3").transform.position;
+						break;
+					case 4:
+						transform.transform.position = frun.transform.FindChild("catpos4").transform.position;
+						break;
+					}
+					transform.gameObject.SetActive(true);
+					transform.parent = this.transform;
+					List<string> anims = DataManager.GetInstance().GetFurniture(frun.id).anims;
+					if (anims.Count > 0)
+					{
+						string text = anims[UnityEngine.Random.Range(0, anims.Count)];
+						houseCat.SetAnimation(text, true);
+					}
+					houseCat.isteshucat = false;
+					PutCatPanel.GetInstance().catobj.Add(houseCat);
+					break;
+				}
+				nowlise.Remove(frun);
+			}
+		}
+		bool flag = false;
+		CatInfo cat = DataManager.GetInstance().GetCat(cs.id);
+		if (cat.mustfurnitures.Count > 0)
+		{
+			List<int> mustfurn = new List<int>();
+			cat.mustfurnitures.ForEach(delegate(int i)
+			{
+				mustfurn.Add(i);
+			});
+			while (mustfurn.Count > 0)
+			{
+				int index2 = UnityEngine.Random.Range(0, mustfurn.Count);
+				int num = mustfurn[index2];
+				if (num != 0)
+				{
+					if (this.IsHasFrun(num) || !this.IsFurn(num))
+					{
+						mustfurn.Remove(num);
+						continue;
+					}
+					List<Vector3> vecs = new List<Vector3>();
+					Debug.Log("h" + num);
+					cat.selfposHouseDic.TryGetValue(DataManager.GetInstance().catsavedata.account.indoorscene, out vecs);
+					Vector3 vector = vecs[cat.mustfurnitures.IndexOf(num)];
+					bool flag2 = true;
+					foreach (Vector3 item in this.hasVec)
+					{
+						if (Vector3.Distance(item, vector) <= 1f)
+						{
+							flag2 = false;
+							break;
+						}
+					}
+					if (!this.hasVec.Contains(vector) && flag2)
+					{
+						flag = true;
+						this.hasVec.Add(vector);
+						Furniture furniture = new Furniture();
+						foreach (Furniture havefurn in this.havefurns)
+						{
+							if (havefurn.id == num)
+							{
+								furniture = havefurn;
+								furniture.id = num;
+								furniture.catid = cs.id;
+								furniture.transform = havefurn.transform;
+								break;
+							}
+						}
+						PutCatPanel.GetInstance().hascat.Add(furniture);
+						foreach (Furniture havefurn2 in this.havefurns)
+						{
+							if (havefurn2.id == num)
+							{
+								this.havefurns.Remove(havefurn2);
+								break;
+							}
+						}
+						transform.transform.position = vector;
+						transform.parent = this.transform;
+						if (cat.furnituresAnim.Count > 0)
+						{
+							string text2 = cat.furnituresAnim[UnityEngine.Random.Range(0, cat.furnituresAnim.Count)];
+							houseCat.SetAnimation(text2, true);
+						}
+						flag = true;
+						houseCat.isteshucat = true;
+						Debug.Log("Vec" + vector);
+						transform.gameObject.SetActive(true);
+						PutCatPanel.GetInstance().catobj.Add(houseCat);
+					}
+					else
+					{
+						flag = false;
+					}
+					break;
+				}
+				List<Vector3> vecs2 = new List<Vector3>();
+				cat.selfposHouseDic.TryGetValue(DataManager.GetInstance().catsavedata.account.indoorscene, out vecs2);
+				Vector3 vector2 = vecs2[cat.mustfurnitures.IndexOf(num)];
+				bool flag3 = true;
+				foreach (Vector3 item2 in this.hasVec)
+				{
+					if (Vector3.Distance(item2, vector2) <= 1f)
+					{
+						flag3 = false;
+						break;
+					}
+				}
+				if (!this.hasVec.Contains(vector2) && flag3)
+				{
+					this.hasVec.Add(vector2);
+					transform.transform.position = vector2;
+					transform.parent = this.transform;
+					if (cat.furnituresAnim.Count > 0)
+					{
+						string text3 = cat.furnituresAnim[UnityEngine.Random.Range(0, cat.furnituresAnim.Count)];
+						houseCat.SetAnimation(text3, true);
+					}
+					flag = true;
+					transform.gameObject.SetActive(true);
+					houseCat.isteshucat = true;
+					houseCat.vect = vector2;
+					PutCatPanel.GetInstance().catobj.Add(houseCat);
+				}
+				else
+				{
+					flag = false;
+				}
+				break;
+			}
+		}
+		if (!flag && nowlise.Count == 0)
+		{
+			switch (DataManager.GetInstance().catsavedata.account.indoorscene)
+			{
+			case 1:
+			{
+				int index3 = UnityEngine.Random.Range(0, this.scenepos1.Count);
+				Debug.Log("scenepos1" + this.scenepos1.Count);
+				Debug.Log(index3 + "  suiji zhi ");
+				transform.transform.position = this.scenepos1[index3].position;
+				transform.parent = this.transform;
+				transform.gameObject.SetActive(true);
+				Transform transform2 = this.scenepos1[index3];
+				Debug.Log("家具没找到场景坐标编号" + transform2.name);
+				Furniture furniture3 = new Furniture();
+				furniture3.id = 0;
+				furniture3.catid = cs.id;
+				furniture3.transform = this.scenepos1[index3];
+				this.scenepos1.Remove(transform2);
+				this.scenehaspos1.Add(furniture3);
+				this.scene1cat.Add(houseCat);
+				break;
+			}
+			case 2:
+			{
+				int index4 = UnityEngine.Random.Range(0, this.scenepos2.Count);
+				Debug.Log("scenepos2" + this.scenepos2.Count);
+				Debug.Log(index4 + "  suiji zhi ");
+				transform.transform.position = this.scenepos2[index4].position;
+				transform.parent = this.transform;
+				transform.gameObject.SetActive(true);
+				Transform transform3 = this.scenepos2[index4];
+				Debug.Log("家具没找到场景坐标编号" + transform3.name);
+				Furniture furniture4 = new Furniture();
+				furniture4.id = 0;
+				furniture4.catid = cs.id;
+				furniture4.transform = this.scenepos2[index4];
+				this.scenepos2.Remove(transform3);
+				this.scenehaspos2.Add(furniture4);
+				this.scene2cat.Add(houseCat);
+				break;
+			}
+			case 3:
+			{
+				int index5 = UnityEngine.Random.Range(0, this.scenepos3.Count);
+				Debug.Log("scenepos1" + this.scenepos3.Count);
+				Debug.Log(index5 + "  suiji zhi ");
+				transform.transform.position = this.scenepos3[index5].position;
+				transform.parent = this.transform;
+				transform.gameObject.SetActive(true);
+				Transform transform4 = this.scenepos3[index5];
+				Debug.Log("家具没找到场景坐标编号" + transform4.name);
+				Furniture furniture5 = new Furniture();
+				furniture5.id = 0;
+				furniture5.catid = cs.id;
+				furniture5.transform = this.scenepos3[index5];
+				this.scenepos3.Remove(transform4);
+				this.scenehaspos3.Add(furniture5);
+				this.scene3cat.Add(houseCat);
+				break;
+			}
+			case 4:
+			{
+				int index6 = UnityEngine.Random.Range(0, this.scenepos4.Count);
+				Debug.Log("scenepos1" + this.scenepos4.Count);
+				Debug.Log(index6 + "  suiji zhi ");
+				transform.transform.position = this.scenepos4[index6].position;
+				transform.parent = this.transform;
+				transform.gameObject.SetActive(true);
+				Transform transform5 = this.scenepos4[index6];
+				Debug.Log("家具没找到场景坐标编号" + transform5.name);
+				Furniture furniture6 = new Furniture();
+				furniture6.id = 0;
+				furniture6.catid = cs.id;
+				furniture6.transform = this.scenepos4[index6];
+				this.scenepos4.Remove(transform5);
+				this.scenehaspos4.Add(furniture6);
+				this.scene4cat.Add(houseCat);
+				break;
+			}
+			}
+			if (cat.furnituresAnim.Count > 0)
+			{
+				string text4 = cat.furnituresAnim[UnityEngine.Random.Range(0, cat.furnituresAnim.Count)];
+				houseCat.SetAnimation(text4, true);
+			}
+		}
+		foreach (Vector3 item3 in this.hasVec)
+		{
+			Debug.Log("add hou  Vector" + item3);
+		}
+	}
+
+	public Furniture RetFrun(int h)
+	{
+		foreach (Furniture havefurn in this.havefurns)
+		{
+			if (havefurn.id == h)
+			{
+				Debug.Log("sssssssssssss");
+				return havefurn;
+			}
+		}
+		return null;
+	}
+
+	public bool IsHasFrun(int id)
+	{
+		bool result = false;
+		for (int i = 0; i < PutCatPanel.GetInstance().hascat.Count; i++)
+		{
+			Furniture furniture = PutCatPanel.GetInstance().hascat[i];
+			if (furniture.id == id)
+			{
+				result = true;
+				break;
+			}
+		}
+		return result;
+	}
+
+	public bool IsFurn(int id)
+	{
+		bool result = false;
+		for (int i = 0; i < this.havefurns.Count; i++)
+		{
+			Furniture furniture = this.havefurns[i];
+			if (furniture.id == id)
+			{
+				result = true;
+				break;
+			}
+		}
+		return result;
+	}
+
+	public void RemoveCat(int id)
+	{
+		foreach (Vector3 hasVec in this.hasVec)
+		{
+			Debug.Log("remove qian  Vector" + hasVec);
+		}
+		for (int i = 0; i < PutCatPanel.GetInstance().catobj.Count; i++)
+		{
+			if (PutCatPanel.GetInstance().catobj[i].id == id)
+			{
+				if (!PutCatPanel.GetInstance().catobj[i].isteshucat)
+				{
+					if (OutSide.GetInstance().pool.IsSpawned(PutCatPanel.GetInstance().catobj[i].transform))
+					{
+						OutSide.GetInstance().pool.Despawn(PutCatPanel.GetInstance().catobj[i].transform);
+					}
+					if (PutCatPanel.GetInstance().hascat.Count > 0)
+					{
+						for (int j = 0; j < PutCatPanel.GetInstance().hascat.Count; j++)
+						{
+							if (PutCatPanel.GetInstance().hascat[j].catid == id)
+							{
+								Furniture furniture = PutCatPanel.GetInstance().hascat[j];
+								PutCatPanel.GetInstance().hascat.Remove(furniture);
+								furniture.catid = 0;
+								House.GetInstance().havefurns.Add(furniture);
+							}
+						}
+					}
+					PutCatPanel.GetInstance().catobj[i].transform.gameObject.SetActive(false);
+					HouseCat houseCat = PutCatPanel.GetInstance().catobj[i];
+					if (houseCat.hasfeed)
+					{
+						houseCat.DestroyUI();
+					}
+					PutCatPanel.GetInstance().catobj.Remove(houseCat);
+				}
+			}
+		}
+		for (int k = 0; k < PutCatPanel.GetInstance().catobj.Count; k++)
+		{
+			if (PutCatPanel.GetInstance().catobj[k].id == id && PutCatPanel.GetInstance().catobj[k].isteshucat && PutCatPanel.GetInstance().catobj[k].vect == Vector3.zero)
+			{
+				if (OutSide.GetInstance().pool.IsSpawned(PutCatPanel.GetInstance().catobj[k].transform))
+				{
+					OutSide.GetInstance().pool.Despawn(PutCatPanel.GetInstance().catobj[k].transform);
+				}
+				if (PutCatPanel.GetInstance().hascat.Count > 0)
+				{
+					for (int l = 0; l < PutCatPanel.GetInstance().hascat.Count; l++)
+					{
+						if (PutCatPanel.GetInstance().hascat[l].catid == id)
+						{
+							Furniture furniture2 = PutCatPanel.GetInstance().hascat[l];
+							PutCatPanel.GetInstance().hascat.Remove(furniture2);
+							furniture2.catid = 0;
+							this.hasVec.Remove(PutCatPanel.GetInstance().catobj[k].transform.position);
+							House.GetInstance().havefurns.Add(furniture2);
+						}
+					}
+				}
+				PutCatPanel.GetInstance().catobj[k].transform.gameObject.SetActive(false);
+				HouseCat houseCat2 = PutCatPanel.GetInstance().catobj[k];
+				if (houseCat2.hasfeed)
+				{
+					houseCat2.DestroyUI();
+				}
+				PutCatPanel.GetInstance().catobj.Remove(houseCat2);
+			}
+		}
+		for (int m = 0; m < PutCatPanel.GetInstance().catobj.Count; m++)
+		{
+			if (PutCatPanel.GetInstance().catobj[m].id == id && PutCatPanel.GetInstance().catobj[m].isteshucat && PutCatPanel.GetInstance().catobj[m].vect != Vector3.zero)
+			{
+				if (OutSide.GetInstance().pool.IsSpawned(PutCatPanel.GetInstance().catobj[m].transform))
+				{
+					OutSide.GetInstance().pool.Despawn(PutCatPanel.GetInstance().catobj[m].transform);
+				}
+				this.hasVec.Remove(PutCatPanel.GetInstance().catobj[m].vect);
+				PutCatPanel.GetInstance().catobj[m].transform.gameObject.SetActive(false);
+				HouseCat houseCat3 = PutCatPanel.GetInstance().catobj[m];
+				if (houseCat3.hasfeed)
+				{
+					houseCat3.DestroyUI();
+				}
+				PutCatPanel.GetInstance().catobj.Remove(houseCat3);
+			}
+		}
+		switch (DataManager.GetInstance().catsavedata.account.indoorscene)
+		{
+		case 1:
+			for (int num = 0; num < House.GetInstance().scene1cat.Count; num++)
+			{
+				if (House.GetInstance().scene1cat[num].id == id)
+				{
+					if (OutSide.GetInstance().pool.IsSpawned(House.GetInstance().scene1cat[num].transform))
+					{
+						OutSide.GetInstance().pool.Despawn(House.GetInstance().scene1cat[num].transform);
+					}
+					if (House.GetInstance().scenehaspos1.Count > 0)
+					{
+						for (int num2 = 0; num2 < House.GetInstance().scenehaspos1.Count; num2++)
+						{
+							if (House.GetInstance().scenehaspos1[num2].catid == id)
+							{
+								Furniture furniture3 = House.GetInstance().scenehaspos1[num2];
+								House.GetInstance().scenehaspos1.Remove(furniture3);
+								furniture3.catid = 0;
+								House.GetInstance().scenepos1.Add(furniture3.transform);
+							}
+						}
+					}
+					House.GetInstance().scene1cat[num].transform.gameObject.SetActive(false);
+					HouseCat houseCat4 = House.GetInstance().scene1cat[num];
+					if (houseCat4.hasfeed)
+					{
+						houseCat4.DestroyUI();
+					}
+					House.GetInstance().scene1cat.Remove(houseCat4);
+				}
+			}
+			break;
+		case 2:
+			for (int num3 = 0; num3 < House.GetInstance().scene2cat.Count; num3++)
+			{
+				if (House.GetInstance().scene2cat[num3].id == id)
+				{
+					if (OutSide.GetInstance().pool.IsSpawned(House.GetInstance().scene2cat[num3].transform))
+					{
+						OutSide.GetInstance().pool.Despawn(House.GetInstance().scene2cat[num3].transform);
+					}
+					if (House.GetInstance().scenehaspos2.Count > 0)
+					{
+						for (int num4 = 0; num4 < House.GetInstance().scenehaspos2.Count; num4++)
+						{
+							if (House.GetInstance().scenehaspos2[num4].catid == id)
+							{
+								Furniture furniture4 = House.GetInstance().scenehaspos2[num4];
+								House.GetInstance().scenehaspos2.Remove(furniture4);
+								furniture4.catid = 0;
+								House.GetInstance().scenepos2.Add(furniture4.transform);
+							}
+						}
+					}
+					House.GetInstance().scene2cat[num3].transform.gameObject.SetActive(false);
+					HouseCat houseCat5 = House.GetInstance().scene2cat[num3];
+					if (houseCat5.hasfeed)
+					{
+						houseCat5.DestroyUI();
+					}
+					House.GetInstance().scene2cat.Remove(houseCat5);
+				}
+			}
+			break;
+		case 3:
+			for (int num5 = 0; num5 < House.GetInstance().scene3cat.Count; num5++)
+			{
+				if (House.GetInstance().scene3cat[num5].id == id)
+				{
+					if (OutSide.GetInstance().pool.IsSpawned(House.GetInstance().scene3cat[num5].transform))
+					{
+						OutSide.GetInstance().pool.Despawn(House.GetInstance().scene3cat[num5].transform);
+					}
+					if (House.GetInstance().scenehaspos3.Count > 0)
+					{
+						for (int num6 = 0; num6 < House.GetInstance().scenehaspos3.Count; num6++)
+						{
+							if (House.GetInstance().scenehaspos3[num6].catid == id)
+							{
+								Furniture furniture5 = House.GetInstance().scenehaspos3[num6];
+								House.GetInstance().scenehaspos3.Remove(furniture5);
+								furniture5.catid = 0;
+								House.GetInstance().scenepos3.Add(furniture5.transform);
+							}
+						}
+					}
+					House.GetInstance().scene3cat[num5].transform.gameObject.SetActive(false);
+					HouseCat houseCat6 = House.GetInstance().scene3cat[num5];
+					if (houseCat6.hasfeed)
+					{
+						houseCat6.DestroyUI();
+					}
+					House.GetInstance().scene3cat.Remove(houseCat6);
+				}
+			}
+			break;
+		case 4:
+			for (int num7 = 0; num7 < House.GetInstance().scene4cat.Count; num7++)
+			{
+				if (House.GetInstance().scene4cat[num7].id == id)
+				{
+					if (OutSide.GetInstance().pool.IsSpawned(House.GetInstance().scene4cat[num7].transform))
+					{
+						OutSide.GetInstance().pool.Despawn(House.GetInstance().scene4cat[num7].transform);
+					}
+					if (House.GetInstance().scenehaspos4.Count > 0)
+					{
+						for (int num8 = 0; num8 < House.GetInstance().scenehaspos4.Count; num8++)
+						{
+							if (House.GetInstance().scenehaspos4[num8].catid == id)
+							{
+								Furniture furniture6 = House.GetInstance().scenehaspos4[num8];
+								House.GetInstance().scenehaspos4.Remove(furniture6);
+								furniture6.catid = 0;
+								House.GetInstance().scenepos4.Add(furniture6.transform);
+							}
+						}
+					}
+					House.GetInstance().scene4cat[num7].transform.gameObject.SetActive(false);
+					HouseCat houseCat7 = House.GetInstance().scene4cat[num7];
+					if (houseCat7.hasfeed)
+					{
+						houseCat7.DestroyUI();
+					}
+					House.GetInstance().scene4cat.Remove(houseCat7);
+				}
+			}
+			break;
+		}
+		foreach (Vector3 hasVec2 in this.hasVec)
+		{
+			Debug.Log("remove hou  Vector" + hasVec2);
+		}
+	}
+
+	public void RefreshFurniture(bool reset, int id)
+	{
+		if (this.furnitures.Count == 0)
+		{
+			foreach (FurnitureInfo furniture in DataManager.GetInstance().catdata.furnitures)
+			{
+				GameObject gameObject = this.transform.FindChild("Furniture0" + furniture.id).gameObject;
+				if ((bool)gameObject)
+				{
+					float[] array = new float[2];
+					string scenePosStr = DataManager.GetInstance().GetFurnitureScenePosStr(furniture.id, DataManager.GetInstance().GetIndoorScene());
+					string[] array2 = scenePosStr.Split(',');
+					array[0] = float.Parse(array2[0]);
+					array[1] = float.Parse(array2[1]);
+					Vector3 localPosition = Vector3.zero;
+					localPosition = new Vector3(array[0], array[1]);
+					gameObject.transform.position = localPosition;
+					Furniture furniture2 = new Furniture();
+					furniture2.id = furniture.id;
+					furniture2.transform = gameObject.transform;
+					furniture2.catid = 0;
+					this.furnitures.Add(furniture2);
+				}
+				else
+				{
+					Debug.LogError("少东西咯");
+				}
+			}
+		}
+		if (reset)
+		{
+			this.havefurns.Clear();
+		}
+		this.FunrNum = 0;
+		foreach (FurnitureSave item in DataManager.GetInstance().catsavedata.furnituresave)
+		{
+			this.furnid.Clear();
+			if (item.lv > 0 && this.IsShow(item))
+			{
+				this.furnitures[item.id - 1].Show(true);
+				if (reset)
+				{
+					this.havefurns.Add(this.furnitures[item.id - 1]);
+				}
+				this.furnid.Add(item.id);
+				this.FunrNum++;
+				if (item.id == id)
+				{
+					this.havefurns.Add(this.furnitures[item.id - 1]);
+				}
+			}
+			else
+			{
+				this.furnitures[item.id - 1].Show(false);
+			}
+		}
+		this.songdaoju = 15;
+		this.issonglitwo = 0;
+		this.hangandu = 15;
+		foreach (int item2 in this.furnid)
+		{
+			FurnitureInfo furniture3 = DataManager.GetInstance().GetFurniture(item2);
+			this.hangandu += furniture3.addCatFavorProbability;
+			this.issonglitwo += furniture3.addCatFindDoubleItemProbability;
+			this.songdaoju += furniture3.addCatFindItemProbability;
+		}
+	}
+
+	public bool IsShow(FurnitureSave f)
+	{
+		for (int i = 0; i < DataManager.GetInstance().catdata.furnitures.Count; i++)
+		{
+			if (f.id == DataManager.GetInstance().catdata.furnitures[i].id)
+			{
+				if (DataManager.GetInstance().catdata.furnitures[i].scene == 0)
+				{
+					return true;
+				}
+				if (DataManager.GetInstance().catdata.furnitures[i].scene == DataManager.GetInstance().GetIndoorScene())
+				{
+					return true;
+				}
+			}
+		}
+		return false;
+	}
+
+	public Vector3 getFurniturePos(int id)
+	{
+		return this.furnitures[id - 1].transform.position;
+	}
+}

@@ -1,0 +1,13 @@
+/*
+ * Plain-object panel base; Show toggles its transform's GameObject active state.
+ */
+using UnityEngine;
+
+public class PanelBase
+{
+    public Transform transform;
+    public virtual void Show(bool b)
+    {
+        transform.gameObject.SetActive(b);
+    }
+}
