@@ -176,7 +176,7 @@ private Personality personality;
     private void BattleLogic()
     { }
 
-    public void StartFight(List<CatSave> self,List<CatSave> them,Personality personal,FightLevelInfo levelinfo)
+    public void StartFight(List<CatSave> self,List<CatSave> them,Personality personal,FightLevelInfo levelinfo = null)
     {
         if(sceneobj==null)
         {

@@ -327,7 +327,7 @@ public class CatTeamPanel : PanelBase
 		
 		qualitySprite.spriteName = "level"+ci.quality.ToString().ToLower();
 		qualitySprite.MakePixelPerfect();
-		nameLabel.color = GameManager.GetQualityColor((Quality)ci.quality);
+		nameLabel.color = GameManager.GetQualityColor(ci.quality);
 		//技能
 		for(int j=0; j<skilllevelLabelsOut.Length; j++)
 		{

@@ -252,7 +252,7 @@ public class ControlUITV : MonoBehaviour {
 	/// <summary>
 	/// 刷新方法2：根据传递进来的按钮列表重新设置按钮表
 	/// </summary>
-	public void refreshButtonsTable(TVBtn[] btns, int btnSize, int XC, int YC, int IX, int IY)
+	public void refreshButtonsTable(TVBtn[] btns, int btnSize, int XC, int YC = 0, int IX = 0, int IY = 0)
 	{
 		StopReceivingTouch = true;
 		

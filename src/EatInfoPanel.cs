@@ -170,7 +170,7 @@ public class EatInfoPanel : PanelBase
 			for(int i=0; i<Grid.transform.childCount; i++)
 			{
 				GameObject go = Grid.transform.GetChild(i).gameObject;
-				Destroy(go);
+				GameObject.Destroy(go);
 			}
 		}
 		InitFruit();

@@ -516,7 +516,7 @@ public class GameManager
     /// 检验并消费货币类型
     /// </summary>
     /// <param name="cost">是否执行消费</param>
-    public static bool IsMoneyEnough(CostType ct, int count, bool cost)
+    public static bool IsMoneyEnough(CostType ct, int count, bool cost = true)
     {
         switch (ct)
         {
@@ -806,15 +806,15 @@ public class GameManager
                 Nut ci = DataManager.GetInstance().getNutInfo(catList[j].id);
                 Nut cj = DataManager.GetInstance().getNutInfo(catList[j + 1].id);
                 bool issort = false;
-                if (cj.personality == Personality.NONE)
+                if (cj.personality == NutPersonality.FEVER)
                 {
                     issort = true;
                 }
-                else if (ci.quality < cj.quality&&ci.personality!=Personality.NONE)
+                else if (ci.quality < cj.quality&&ci.personality!=NutPersonality.FEVER)
                 {
                     issort = true;
                 }
-                else if (ci.quality == cj.quality && ci.id < cj.id&&ci.personality!=Personality.NONE)
+                else if (ci.quality == cj.quality && ci.id < cj.id&&ci.personality!=NutPersonality.FEVER)
                 {
                     issort = true;
                 }
@@ -1137,7 +1137,7 @@ public class GameManager
                         PhpReward a = new PhpReward();
                         a.p_id = pid;
                         a.m_id =(int)RewardType.GOLDFISH;
-                        a.g_id = (int)RewardType.GOLDFISH;
+                        a.g_id = (int)RewardType.GOLDFISH + 1;
                         a.count = num;
                         a.des = "金鱼干X" + num;
                         a.reward.type =RewardType.GOLDFISH;
@@ -1161,7 +1161,7 @@ public class GameManager
                         PhpReward a = new PhpReward();
                         a.p_id = pid;
                         a.m_id = (int)RewardType.SILVERFISH;
-                        a.g_id = (int)RewardType.SILVERFISH;
+                        a.g_id = (int)RewardType.SILVERFISH + 1;
                         a.count = num;
                         a.des = "银鱼干X" + num;
                         a.reward.type = RewardType.SILVERFISH;
@@ -1185,7 +1185,7 @@ public class GameManager
                         PhpReward a = new PhpReward();
                         a.p_id = pid;
                         a.m_id = (int)RewardType.CAN;
-                        a.g_id = (int)RewardType.CAN;
+                        a.g_id = (int)RewardType.CAN + 1;
                         a.count = num;
                         a.des = "罐头X" + num;
                         a.reward.type = RewardType.CAN;
@@ -1216,7 +1216,7 @@ public class GameManager
                                 a.p_id = pid;
                                 a.m_id = (int)RewardType.NUT;
                                 a.c_id = id;
-                                a.g_id = (int)RewardType.NUT;
+                                a.g_id = (int)RewardType.NUT + 1;
                                 a.count = num;
                                 a.des = DataManager.GetInstance().getNutInfo(id).name + "X" + num;
                                 a.reward.type = RewardType.NUT;
@@ -1264,7 +1264,7 @@ public class GameManager
                                             PhpReward a = new PhpReward();
                                             a.p_id = pid;
                                             a.m_id = (int)RewardType.CAT;
-                                            a.g_id = (int)RewardType.CAT;
+                                            a.g_id = (int)RewardType.CAT + 1;
                                             a.c_id = personID;
                                             CatInfo cc = DataManager.GetInstance().GetCat(personID);
                                             a.count = cc.favor * num;
@@ -1296,7 +1296,7 @@ public class GameManager
                         PhpReward a = new PhpReward();
                         a.p_id = pid;
                         a.m_id = (int)RewardType.ACCOUNTTOY01;
-                        a.g_id = (int)RewardType.ACCOUNTTOY01;
+                        a.g_id = (int)RewardType.ACCOUNTTOY01 + 1;
                         a.count = num;
                         a.des = "账户玩具1号X" + num;
                         a.reward.type = RewardType.ACCOUNTTOY01;
@@ -1320,7 +1320,7 @@ public class GameManager
                         PhpReward a = new PhpReward();
                         a.p_id = pid;
                         a.m_id = (int)RewardType.ACCOUNTTOY02;
-                        a.g_id = (int)RewardType.ACCOUNTTOY02;
+                        a.g_id = (int)RewardType.ACCOUNTTOY02 + 1;
                         a.count = num;
                         a.des = "账户玩具2号X" + num;
                         a.reward.type = RewardType.ACCOUNTTOY02;
@@ -1344,7 +1344,7 @@ public class GameManager
                         PhpReward a = new PhpReward();
                         a.p_id = pid;
                         a.m_id = (int)RewardType.ACCOUNTTOY03;
-                        a.g_id = (int)RewardType.ACCOUNTTOY03;
+                        a.g_id = (int)RewardType.ACCOUNTTOY03 + 1;
                         a.count = num;
                         a.des = "账户玩具3号X" + num;
                         a.reward.type = RewardType.ACCOUNTTOY03;
@@ -1379,7 +1379,7 @@ public class GameManager
                                             PhpReward a = new PhpReward();
                                             a.p_id = pid;
                                             a.m_id =(int)RewardType.TOY;
-                                            a.g_id = (int)RewardType.TOY;
+                                            a.g_id = (int)RewardType.TOY + 1;
                                             a.c_id = toyid;
                                             a.count = num;
                                             a.des = "公园玩具ID" + toyid + "X" + num;
@@ -1421,7 +1421,7 @@ public class GameManager
                                             PhpReward a = new PhpReward();
                                             a.p_id = pid;
                                             a.m_id =(int)RewardType.FURNITURE;
-                                            a.g_id =(int)RewardType.FURNITURE;
+                                            a.g_id =(int)RewardType.FURNITURE + 1;
                                             a.c_id =id;
                                             a.count = num;
                                             a.des = "猫宅家具ID" + id + "X" + num;
@@ -1453,7 +1453,7 @@ public class GameManager
                         PhpReward a = new PhpReward();
                         a.p_id = pid;
                         a.m_id = (int)RewardType.REFRESHTICKET;
-                        a.g_id = (int)RewardType.REFRESHTICKET;
+                        a.g_id = (int)RewardType.REFRESHTICKET + 1;
                         a.count = num;
                         a.des = "刷新券X" + num;
                         a.reward.type = RewardType.REFRESHTICKET;
@@ -1477,7 +1477,7 @@ public class GameManager
                         PhpReward a = new PhpReward();
                         a.p_id = pid;
                         a.m_id = (int)RewardType.ROPE;
-                        a.g_id = (int)RewardType.ROPE;
+                        a.g_id = (int)RewardType.ROPE + 1;
                         a.count = num;
                         a.des = "神秘糖果X" + num;
                         a.reward.type = RewardType.ROPE;
@@ -1502,7 +1502,7 @@ public class GameManager
                         PhpReward a = new PhpReward();
                         a.p_id = pid;
                         a.m_id = (int)RewardType.ACOUNTTOYGROUP;
-                        a.g_id = (int)RewardType.ACOUNTTOYGROUP;
+                        a.g_id = (int)RewardType.ACOUNTTOYGROUP + 1;
                         a.count = num;
                         a.des = "玩具组X" + num;
                         a.reward.type = RewardType.ACOUNTTOYGROUP;

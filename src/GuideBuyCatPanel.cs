@@ -105,12 +105,11 @@ public class GuideBuyCatPanel : PanelBase
 	public void onGetkey(ControlUITV.enterKey key){
 		for (int i = 0; i < 11; i++) {
 			if (i + 1 == index && btns[i] && btns[i].activeInHierarchy) {
-				// Step 9 answers only to Space, and every other step only to Enter, and only when
-				// that step's button is active.
+				// Every step answers to Enter, and only when that step's button is active.
 				if (key == ControlUITV.enterKey.Enter && index != 9) {
 					btns [i].SendMessage ("OnClick");
 					return;
-				} else if (key == ControlUITV.enterKey.Space && index == 9) {
+				} else if (key == ControlUITV.enterKey.Enter && index == 9) {
 					btns [i].SendMessage ("OnClick");
 					return;
 				}
@@ -275,7 +274,7 @@ public class GuideBuyCatPanel : PanelBase
 		}
 		if (obj.name == "Btn9") {
 			index++;
-			// Step 9 (Space on the remote) places the cat into the team.
+			// Step 9 places the cat into the team.
 			CatListPanel.GetInstance ().GuideUpMember ();
 			ShowHide ();
 		}

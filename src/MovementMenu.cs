@@ -115,7 +115,7 @@ public class MovementMenu : MonoBehaviour
     /// When rape is true, the menu snaps to finalpos without a tween, even if it is already up.
     /// Otherwise it tweens only when down, or when reset forces a start from -180.
     /// </summary>
-    public void Up(bool reset,bool rape)
+    public void Up(bool reset = false, bool rape = false)
     {
         OutSideOperationPanel.GetInstance().BtnShow(true);
         HouseOperationPanel.GetInstance().BtnShow(true);

@@ -488,7 +488,7 @@ public class OutSide
                 return false;
             }
         }
-        if (catinfo.mustpersonality != PersonalityType.NULL)
+        if (catinfo.mustpersonality != Personality.NONE)
         {
             // Passes only when the player's highest count for this personality reaches
             // mustpersonalitynum; for example, 3 needed with 2 held rejects.

@@ -6,6 +6,7 @@ using UnityEngine;
 public class PanelBase
 {
     public Transform transform;
+    public GameObject gameObject { get { return transform.gameObject; } }
     public virtual void Show(bool b)
     {
         transform.gameObject.SetActive(b);

@@ -1597,7 +1597,7 @@ public class RequestForPHP
             loadingPanel.startLoading.Remove(mykey);
         });
     }
-    private void GetForHttp(string url, System.Action<string> action)
+    public void GetForHttp(string url, System.Action<string> action)
     {
         System.Net.WebRequest request = WebRequest.Create(url);
         request.Timeout = 5000;

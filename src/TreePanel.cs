@@ -129,7 +129,7 @@ public class TreePanel : PanelBase
 		{
 			priceLabel.text = "免费";
 		}
-		if (treeinfo.pricetype == PriceType.FREE)
+		if (treeinfo.pricetype == CostType.FREE)
 		{
 			priceLabel.text = "免费";
 		}
@@ -179,7 +179,7 @@ public class TreePanel : PanelBase
 			{
 				if (PiecePanel.GetInstance().transform.gameObject.activeSelf)
 				{
-					if (treeinfo.pricetype != PriceType.FREE)
+					if (treeinfo.pricetype != CostType.FREE)
 					{
 						NoticePanel.GetInstance().Notice04(buyYes,buyNo,"确认购买"+treeinfo.name,treeinfo.pricetype,treeinfo.price);
 					}

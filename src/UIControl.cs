@@ -247,7 +247,7 @@ public class UIControl : PanelBase {
 		showcontroluitvtime = time;
 		ChangeScenesUITV(Scene);
 	}
-	public void ChangeScenesUITVWaitTime (string Scene ,float time){
+	public void ChangeScenesUITVWaitTime (string Scene ,float time = 0.1f){
 		showcontroluitvtime = time;
 		if(Scene == "outsideUI"){
 			ChangeScenesUITV(outsideUI);
@@ -322,7 +322,7 @@ public class UIControl : PanelBase {
 		}
 	}
 	
-	public void AddPanelUITV (GameObject Panel,ControlUITV controlui)
+	public void AddPanelUITV (GameObject Panel,ControlUITV controlui = null)
 	{
 		if (Panel == null || Panel.GetComponent<ControlUITV> () == null) {
 			return;
@@ -446,7 +446,7 @@ public class UIControl : PanelBase {
 	/// <summary>
 	/// 切换主panel内容 记录 controlui 跳转的目标地址 用来跳转至 after panel。
 	/// </summary>
-	public void ChangeTopPanelUITV (GameObject Panel,ControlUITV controlui)
+	public void ChangeTopPanelUITV (GameObject Panel,ControlUITV controlui = null)
 	{
 		if (Panel == null || Panel.GetComponent<ControlUITV> () == null) {
 			return;

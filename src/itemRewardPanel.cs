@@ -29,7 +29,7 @@ public class itemRewardPanel {
             SS = trans.FindChild("SS").gameObject;
     }
 
-    public void Refresh(nguisprite ns, string itemname, int count, bool arrowShow)
+    public void Refresh(nguisprite ns, string itemname, int count, bool arrowShow = false)
     {
         isRefreshed = true;
         Show(true);

@@ -289,7 +289,7 @@ public class requestFunction : PanelBase
 	/// <summary>
 	/// 获取活动信息
 	/// </summary>
-	public void GetActivity(Action<object> callback)
+	public void GetActivity(Action<object> callback = null)
 	{
 		GetActivityCallBack = callback;
 

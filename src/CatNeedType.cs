@@ -1,0 +1,7 @@
+//猫咪需求
+public enum CatNeedType
+{
+    FOOD = 1,
+    SHIT = 2,
+    SHOWER = 3,
+}

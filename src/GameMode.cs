@@ -1,0 +1,7 @@
+public enum GameMode
+{
+    OUTSIDE,
+    HOUSE,
+    GARDEN,
+    FIGHT,
+}

@@ -1,0 +1,27 @@
+//奖励类型 (值存于配置表和存档)
+public enum RewardType
+{
+    NULL = -1,
+    GOLDFISH = 0,
+    SILVERFISH = 1,
+    CAN = 2,
+    NUT = 3,
+    CAT = 4,
+    ACCOUNTTOY01 = 5,
+    ACCOUNTTOY02 = 6,
+    ACCOUNTTOY03 = 7,
+    TOY = 8,
+    FURNITURE = 9,
+    REFRESHTICKET = 10,
+    ROPE = 11,
+    ACOUNTTOYGROUP = 12,
+    RANDOMCATA = 13,
+    COIN = 14,
+    EGGTICKET = 15,
+    FEVERUP = 16,
+    BEAUTIFULUP = 17,
+    CLEVERUP = 18,
+    CUTEUP = 19,
+    HANDSOMEUP = 20,
+    MEEKUP = 21,
+}

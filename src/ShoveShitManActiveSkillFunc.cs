@@ -1,0 +1,4 @@
+//铲屎官主动技能 (无配置表)
+public enum ShoveShitManActiveSkillFunc
+{
+}

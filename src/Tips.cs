@@ -1,0 +1,7 @@
+//提示
+public class Tips
+{
+    public int id;
+    public string tip;
+    public int step;
+}
