@@ -42,7 +42,8 @@ public class RequestForPHP
 
         while (httpgetstringqueue.Count > 0)
         {
-            var info = httpgetstringqueue.Dequeue();
+            HttpGetStringQueueInfo info;
+            lock (httpgetstringqueue) info = httpgetstringqueue.Dequeue();
             info.action(info.html);
         }
     }
@@ -1652,12 +1653,12 @@ public class RequestForPHP
             stream.Close();
 
             info.html = html;
-            httpgetstringqueue.Enqueue(info);
+            lock (httpgetstringqueue) httpgetstringqueue.Enqueue(info);
         }
         catch (System.Exception msg)
         {
             info.html = "Error";
-            httpgetstringqueue.Enqueue(info);
+            lock (httpgetstringqueue) httpgetstringqueue.Enqueue(info);
             WriteDebugLog.debuglog(msg.Message);
         }
 

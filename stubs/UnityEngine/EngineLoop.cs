@@ -216,7 +216,8 @@ namespace UnityEngine
         }
 
         // Unity's serializer leaves no public array, list or string null; on a blank object the
-        // scene or prefab would have set the GameObject/Transform/component fields too.
+        // scene or prefab would have set the GameObject/Transform/component fields too (links to
+        // another component of the same kind are scene wiring, left null).
         internal static void InitFields(Component c)
         {
             bool fill = c.go.blank && filling == 0;
@@ -232,7 +233,7 @@ namespace UnityEngine
                     if (t == typeof(string)) v = "";
                     else if (t.IsArray && t.GetArrayRank() == 1) v = Array.CreateInstance(t.GetElementType(), 0);
                     else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) v = Activator.CreateInstance(t);
-                    else if (!fill) continue;
+                    else if (!fill || t.IsInstanceOfType(c)) continue;
                     else if (t == typeof(GameObject)) v = c.transform.Find(f.Name).gameObject;
                     else if (t == typeof(Transform)) v = c.transform.Find(f.Name);
                     else if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract) v = c.transform.Find(f.Name).gameObject.GetComponent(t);
