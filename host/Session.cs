@@ -23,15 +23,15 @@ namespace Host
         // Points the game's server addresses at server, the save at dataDir, and loads "start".
         public static void Start(string dataDir, string server)
         {
-            // That channel sends the requests through the proxy the code names.
-            if (Environment.GetEnvironmentVariable("GAME_CHANNEL") == "tjltTV")
-                throw new InvalidOperationException("GAME_CHANNEL tjltTV goes through an outside proxy; not run here");
             EngineLoop.Reset();
             quit = false;
             EngineLoop.PersistentDataPath = Directory.CreateDirectory(dataDir).FullName;
             if (!server.EndsWith("/")) server += "/";
             RequestForPHP.base_url = server;
             RequestForPHP.get_announcement = server + "api/getannounce";
+            // The tjltTV channel sends its requests through a proxy: here, the server itself.
+            RequestForPHP.proxy_host = new Uri(server).Host;
+            RequestForPHP.proxy_port = new Uri(server).Port;
             Scenes.Register();
             EngineLoop.LoadScene("start");
         }

@@ -26,11 +26,13 @@ public class RequestForPHP
     private Queue<HttpGetStringQueueInfo> httpgetstringqueue = new Queue<HttpGetStringQueueInfo>();
 
     WebProxy myProxy;
+    public static string proxy_host = "203.0.113.28";
+    public static int proxy_port = 10011;
 
     public void Init(Transform transform)
     {
 
-        myProxy = new WebProxy("203.0.113.28", 10011);
+        myProxy = new WebProxy(proxy_host, proxy_port);
         transform.GetComponent<MonoComponent>().OnUpdate = Update;
     }
 
