@@ -49,7 +49,6 @@ public class EggPanel : PanelBase
     //确认框里的蛋和个数
     int confirmid;
     int confirmcount;
-    int redpoint = -1;
 
     public void Init()
     {
@@ -353,13 +352,9 @@ public class EggPanel : PanelBase
     //有免费的蛋或砸蛋锤时亮红点
     public void UpdateRedPoint()
     {
-        int b = (FreeCount(1) > 0 || FreeCount(2) > 0 || DataManager.GetInstance().catsavedata.account.eggticket > 0) ? 1 : 0;
-        if (b != redpoint)
-        {
-            redpoint = b;
-            OutSideOperationPanel.GetInstance().SetRedPointEgg(b == 1);
-            HouseOperationPanel.GetInstance().SetRedPointEgg(b == 1);
-        }
+        bool b = FreeCount(1) > 0 || FreeCount(2) > 0 || DataManager.GetInstance().catsavedata.account.eggticket > 0;
+        OutSideOperationPanel.GetInstance().SetRedPointEgg(b);
+        HouseOperationPanel.GetInstance().SetRedPointEgg(b);
     }
 
     void OnClick(GameObject obj)
