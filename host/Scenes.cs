@@ -40,6 +40,49 @@ namespace Host
             GameObject battle = GameObject.Find("Battle");
             battle.AddComponent<MonoComponent>();
             GameObject.Find("UI").AddComponent<MonoComponent>();
+            // Prefab wiring: these panels' remote focus starts in their list, which comes from the panel.
+            foreach (string panel in new[] { "UI/Common/CatListPanel", "UI/Common/CatListPanel/CatDetail/EatInfoPanel", "UI/HouseUI/HouseOperation/ChooseCatPanel",
+                "UI/Common/SendPanel/SendDetail/TeamPanel", "UI/Common/ActivitiesPanel" })
+            {
+                ControlUITV list = GameObject.Find(panel + "/Scroll View").GetComponent<ControlUITV>();
+                GameObject.Find(panel).GetComponent<ControlUITV>().DefaultUITV = list;
+                list.fromUI = GameObject.Find(panel).GetComponent<ControlUITV>();
+            }
+            // Hidden until asked for: the team slot picker, and the friendship effect (three flying icons).
+            GameObject.Find("UI/Common/CatTeamPanel/BattleMember/UpBattleOperation").SetActive(false);
+            GameObject.Find("UI/Common/SendPanel/SendDetail/TeamPanel/BattleMember/UpBattleOperation").SetActive(false);
+            Transform play = GameObject.Find("UI/Common/CatListPanel/CatDetail/UpdateFriendShipPanel/play").transform;
+            for (int i = 1; i <= 3; i++) play.Find("icon0" + i).gameObject.AddComponent<TweenPosition>();
+            play.gameObject.SetActive(false);
+            // The garden's plot list, which the tree list checks to plant on the plot picked there.
+            GameObject.Find("UI/GardenUI/GardenOperation/PiecePanel").SetActive(false);
+            // The quit notice shows five login-gift items; the outside cat list's focus starts in its
+            // list; the avatar list holds one head icon a cat.
+            Transform gifts = GameObject.Find("UI/NoticePanel/NoticeOutGame/sevendayreward").transform;
+            for (int i = 1; i <= 5; i++) gifts.Find("item0" + i);
+            Transform choose = ((GameObject)Resources.Load("Prefabs/UI/OutSideOperation/ChooseCatPanel")).transform;
+            choose.GetComponent<ControlUITV>().DefaultUITV = choose.Find("Scroll View").GetComponent<ControlUITV>();
+            Transform heads = ((GameObject)Resources.Load("Prefabs/UI/SettingPanel/ChooseCat")).transform.Find("Scroll View/UIGrid");
+            for (int i = 1; i <= DataManager.GetInstance().catsavedata.catssave.Count; i++) heads.Find("Cat0" + i);
+            // The activity page: its tab list holds item1..8, tab itemN shows contentN; the daily
+            // missions have a row each, the liveness chests three reward items.
+            Transform acts = GameObject.Find("UI/Common/ActivitiesPanel").transform;
+            ControlUITV tabs = acts.Find("Scroll View").GetComponent<ControlUITV>();
+            tabs.buttons = new TVBtn[8];
+            tabs.XCount = 1;
+            tabs.YCount = 8;
+            for (int i = 1; i <= 8; i++)
+            {
+                Transform tab = acts.Find("Scroll View/UIGrid/item" + i);
+                tab.GetComponent<UIToggledObjects>().activate.Add(acts.Find("Contents/content" + i).gameObject);
+                tabs.buttons[i - 1] = tab.GetComponent<TVBtn>();
+            }
+            tabs.refresh();
+            for (int i = 1; i <= DataManager.GetInstance().catdata.dailymissons.Count; i++) acts.Find("Contents/content3/Scroll View/UIGrid/item" + i);
+            for (int i = 1; i <= 3; i++) acts.Find("Contents/content3/Items/item0" + i);
+            // The rewards page's remote focus starts in its achievement list.
+            GameObject.Find("UI/Common/JiangliPanel").GetComponent<ControlUITV>().DefaultUITV =
+                GameObject.Find("UI/Common/JiangliPanel/Contents/content2/Scroll View").GetComponent<ControlUITV>();
             GameObject.Find("PHPRequest").AddComponent<MonoComponent>();
             GameApplication app = new GameObject("GameApplication").AddComponent<GameApplication>();
             app.OutsideObj = world.Find("Outside").gameObject;

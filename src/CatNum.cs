@@ -52,7 +52,7 @@ public class CatNum
                         Zero();
                 }
             }
-            if (nums[i] / 1000 > 1 && i < nums.Length - 1)
+            if (nums[i] / 1000 >= 1 && i < nums.Length - 1)
             {
                 nums[i + 1] += (int)nums[i] / 1000;
                 nums[i] = nums[i] % 1000;

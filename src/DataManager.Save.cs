@@ -147,6 +147,7 @@ public partial class DataManager
         account.FightWeekTime = "0";
         account.sevenDayTime = string.Empty;
         account.TheFirstCharge = "0";
+        account.WXLoginAccount = "0";
         account.indoorscene = 1;
         account.soundon = 1;
         account.musicon = 1;

@@ -243,10 +243,10 @@ public partial class DataManager
         WriteSave("account");
     }
 
-    /// 新的一天需刷新特惠礼包时记下本次刷新时间并返回 true
+    /// 特惠礼包每周一 0 点刷新（界面倒计时到下周一）：本周还没刷新过时记下本次刷新时间并返回 true
     public bool IsRefLastVip(DateTime now)
     {
-        if (now.Date == catsavedata.account.lastrefreshvipgifttime.Date)
+        if (catsavedata.account.lastrefreshvipgifttime >= now.Date.AddDays(-(((int)now.DayOfWeek + 6) % 7)))
         {
             return false;
         }

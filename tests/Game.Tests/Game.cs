@@ -1,6 +1,10 @@
 // Drives the real game the way host/ does: a fresh save folder, the server stand-in on a free
 // loopback port, the "start" scene, then "main"; frames run until what a test waits for is there.
 using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Diagnostics;
 using System.IO;
 using System.Threading;
@@ -24,6 +28,7 @@ public sealed class Game : IDisposable
             server = new GameServer.Server();
             Url = "http://127.0.0.1:" + server.Start(0) + "/";
         }
+        FirstRun.Restore();
         Session.Paced = false;
         Session.Start(Data, Url);
         Until(() => DataManager.GetInstance().initsave && EngineLoop.Find("StartMenu/starting/Btn") != null);
@@ -82,5 +87,43 @@ public sealed class Game : IDisposable
         EngineLoop.Reset();
         try { Directory.Delete(Data, true); } catch (IOException) { }
         Assert.Empty(errors);
+    }
+}
+
+// The game keeps its panels, flags and singletons in statics, as one Unity run does; a test's game
+// starts from them as they were before any game ran in this process (taken when the module loads).
+static class FirstRun
+{
+    static readonly List<KeyValuePair<FieldInfo, object>> first = new List<KeyValuePair<FieldInfo, object>>();
+
+    [ModuleInitializer]
+    internal static void Take()
+    {
+        foreach (Type t in typeof(DataManager).Assembly.GetTypes())
+        {
+            if (t.ContainsGenericParameters) continue;
+            RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                if (!f.IsLiteral && !f.IsInitOnly) first.Add(new KeyValuePair<FieldInfo, object>(f, Copy(f.GetValue(null))));
+        }
+    }
+
+    public static Game Game(bool guide = false, bool enter = true)
+    {
+        return new Game(guide, enter);
+    }
+
+    public static void Restore()
+    {
+        foreach (var field in first) field.Key.SetValue(null, Copy(field.Value));
+    }
+
+    // Values as new as the static initializer made them: a singleton or a collection is made anew.
+    static object Copy(object v)
+    {
+        if (v == null || v is string || v.GetType().IsValueType) return v;
+        if (v is Array a) return a.Clone();
+        if (v is IEnumerable) return Activator.CreateInstance(v.GetType(), v);
+        return Activator.CreateInstance(v.GetType(), true);
     }
 }
