@@ -12,6 +12,10 @@ namespace Host
             EngineLoop.RegisterScene("start", BuildStart);
             EngineLoop.RegisterScene("main", BuildMain);
             EngineLoop.RegisterScene("battle", BuildBattle);
+            // The remote-control wiring's optional links (back button, click redirects) are left
+            // empty by the scenes unless a panel sets them.
+            EngineLoop.Unwired.UnionWith(new[] { "ControlUITV.backBtn", "ControlUITV.OnClickToOtherBtn",
+                "TVBtn.OnClickToOtherBtn", "TVBtn.chooseAddYObj" });
         }
 
         // The title screen: StartMenu with its panels (only "starting" shows at first), the

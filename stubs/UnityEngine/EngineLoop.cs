@@ -14,6 +14,8 @@
  *   Find(string path)                        "a/b/c" from the roots; null when absent (makes no blanks)
  *   FixedStep, PersistentDataPath, StreamingAssetsPath   settings (Application reads the paths)
  *   QuitRequested                            set by Application.Quit
+ *   Unwired                                  "Type.field" of object fields the scenes leave empty (optional links):
+ *                                            a blank object does not fill them
  *   Errors                                   exceptions the game's callbacks threw (also logged, as Unity does)
  *   Reset()                                  destroys everything; time 0; clears scenes, keys, loads, caches (for tests)
  */
@@ -32,6 +34,7 @@ namespace UnityEngine
         public static string StreamingAssetsPath = Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
         public static bool QuitRequested;
         public static readonly List<Exception> Errors = new List<Exception>();
+        public static readonly HashSet<string> Unwired = new HashSet<string>();
 
         internal static readonly List<GameObject> roots = new List<GameObject>();
         internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
@@ -233,7 +236,7 @@ namespace UnityEngine
                     if (t == typeof(string)) v = "";
                     else if (t.IsArray && t.GetArrayRank() == 1) v = Array.CreateInstance(t.GetElementType(), 0);
                     else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) v = Activator.CreateInstance(t);
-                    else if (!fill || t.IsInstanceOfType(c)) continue;
+                    else if (!fill || t.IsInstanceOfType(c) || Unwired.Contains(c.GetType().Name + "." + f.Name)) continue;
                     else if (t == typeof(GameObject)) v = c.transform.Find(f.Name).gameObject;
                     else if (t == typeof(Transform)) v = c.transform.Find(f.Name);
                     else if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract) v = c.transform.Find(f.Name).gameObject.GetComponent(t);
