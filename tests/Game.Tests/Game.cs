@@ -108,11 +108,6 @@ static class FirstRun
         }
     }
 
-    public static Game Game(bool guide = false, bool enter = true)
-    {
-        return new Game(guide, enter);
-    }
-
     public static void Restore()
     {
         foreach (var field in first) field.Key.SetValue(null, Copy(field.Value));

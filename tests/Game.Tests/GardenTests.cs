@@ -25,7 +25,7 @@ public class GardenTests
     [Fact]
     public void HireAndUpgradeWorkersThenFishersPay()
     {
-        using (FirstRun.Game())
+        using (new Game())
         {
             GoGarden();
             Account a = Game.Account;
@@ -57,7 +57,7 @@ public class GardenTests
     [Fact]
     public void OfflineFishingPaysUpToTheFishersCap()
     {
-        using (var game = FirstRun.Game(enter: false))
+        using (var game = new Game(enter: false))
         {
             Game.Data_.SetFisherLv(1, 1);
             Game.Account.lastOnlineTime = GetSeverTime.GetInstance().GetTime().AddDays(-1).ToString();
@@ -75,7 +75,7 @@ public class GardenTests
     [Fact]
     public void PlantATreeOnAFreePlot()
     {
-        using (FirstRun.Game())
+        using (new Game())
         {
             Game.Data_.SetGardenerLv(1, 1);
             Game.Data_.AddSilverFish(2000);
@@ -98,7 +98,7 @@ public class GardenTests
     [Fact]
     public void SpeedUpATreeThenHarvestIt()
     {
-        using (FirstRun.Game())
+        using (new Game())
         {
             Game.Data_.SetGardenerLv(1, 1);
             Game.Data_.SetGardenSave(1, 1);
@@ -126,7 +126,7 @@ public class GardenTests
     [Fact]
     public void ATreeIsReadyOnlyAfterItsTime()
     {
-        using (FirstRun.Game())
+        using (new Game())
         {
             Game.Data_.SetGardenerLv(1, 1);
             Game.Data_.SetGardenerLv(2, 1);

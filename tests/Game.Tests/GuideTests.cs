@@ -19,7 +19,7 @@ public class GuideTests
     [Fact]
     public void FirstRunGuideRunsToTheEnd()
     {
-        using (FirstRun.Game(guide: true))
+        using (new Game(guide: true))
         {
             Assert.Equal(NormalGuideType.GuideNickName, Step);
             Enter(2);

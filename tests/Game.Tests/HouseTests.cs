@@ -19,7 +19,7 @@ public class HouseTests
     [Fact]
     public void BuyASceneThenSwitchBack()
     {
-        using (FirstRun.Game())
+        using (new Game())
         {
             GoHouse();
             Game.Data_.AddGoldFish(300);
@@ -43,7 +43,7 @@ public class HouseTests
     [Fact]
     public void ASceneNeedsItsPriceAndTheCastleVip8()
     {
-        using (FirstRun.Game())
+        using (new Game())
         {
             GoHouse();
             Game.Data_.MinusGoldFish(Game.Account.goldfish);
@@ -64,7 +64,7 @@ public class HouseTests
     [Fact]
     public void BuyFurniturePlacesIt()
     {
-        using (FirstRun.Game())
+        using (new Game())
         {
             GoHouse();
             Game.Data_.AddGoldFish(50);
@@ -91,7 +91,7 @@ public class HouseTests
     [Fact]
     public void PutCatsInUpToTheFurnitureCapAndTakeOneOut()
     {
-        using (FirstRun.Game())
+        using (new Game())
         {
             Game.Data_.SetFurnitureLevel(1, 1);
             Game.Data_.SetCatLevel(4, 1);
@@ -117,7 +117,7 @@ public class HouseTests
     [Fact]
     public void TendAHouseCatThatNeedsCare()
     {
-        using (FirstRun.Game())
+        using (new Game())
         {
             Game.Data_.SetFurnitureLevel(1, 1);
             Game.Data_.SetCatLevel(4, 1);
@@ -144,7 +144,7 @@ public class HouseTests
     [Fact]
     public void HouseCatsBringGiftsAndGrowFond()
     {
-        using (FirstRun.Game())
+        using (new Game())
         {
             Game.Data_.SetFurnitureLevel(1, 1);
             Game.Data_.SetCatLevel(4, 1);

@@ -22,7 +22,7 @@ public class OutsideTests
     [Fact]
     public void TendingACatAdoptsIt()
     {
-        using (FirstRun.Game())
+        using (new Game())
         {
             CatOutside cat = NeedyCat();
             int id = cat.catinfo.id;
@@ -46,7 +46,7 @@ public class OutsideTests
     [Fact]
     public void BuyingAToyPlacesIt()
     {
-        using (FirstRun.Game())
+        using (new Game())
         {
             Game.Click(Op + "movement/ToyBtn");
             Game.Click(Op + "ToyPanel/Scroll View/UIGrid/Toy01/button1");
@@ -73,7 +73,7 @@ public class OutsideTests
     [Fact]
     public void TooLittleCurrencyIsRefused()
     {
-        using (FirstRun.Game())
+        using (new Game())
         {
             Game.Click(Op + "movement/ToyBtn");
             Game.Click(Op + "ToyPanel/Scroll View/UIGrid/Toy01/button1");

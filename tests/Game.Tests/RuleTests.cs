@@ -31,7 +31,7 @@ public class RuleTests
     [Fact]
     public void SavedArchiveComesBackWithTheTeam()
     {
-        using (FirstRun.Game())
+        using (new Game())
         {
             DataManager data = Game.Data_;
             RequestForPHP.GetInstance().LoginToPHP();
@@ -69,7 +69,7 @@ public class RuleTests
     [Fact]
     public void GuideStepSurvivesARestart()
     {
-        using (var game = FirstRun.Game(guide: true, enter: false))
+        using (var game = new Game(guide: true, enter: false))
         {
             Guide.GetInstance().setCurrentGuide(NormalGuideType.GuideBuyToy);
             Session.Start(game.Data, Game.Url);

@@ -17,7 +17,7 @@ public class SettingsTests
     [Fact]
     public void SettingsTurnSoundAndMusicOffAndPickAnAvatar()
     {
-        using (FirstRun.Game())
+        using (new Game())
         {
             CatSave locked = Game.Data_.catsavedata.catssave[0];
             CatSave mine = Game.Data_.catsavedata.catssave[1];
@@ -43,7 +43,7 @@ public class SettingsTests
     [Fact]
     public void RedeemingACodeGrantsItsReward()
     {
-        using (FirstRun.Game())
+        using (new Game())
         {
             Game.Click(Op + "movement/Setting");
             Redeem("CATFISH");
@@ -56,7 +56,7 @@ public class SettingsTests
     [Fact]
     public void AUsedOrUnknownCodeGrantsNothing()
     {
-        using (FirstRun.Game())
+        using (new Game())
         {
             Game.Click(Op + "movement/Setting");
             Redeem("CATFISH");
@@ -71,7 +71,7 @@ public class SettingsTests
     [Fact]
     public void ANewDayResetsTheDailyCountsAndSyncs()
     {
-        using (FirstRun.Game())
+        using (new Game())
         {
             int days = Game.Account.firstday;
             Game.Data_.SetHpCount(1);
@@ -95,7 +95,7 @@ public class SettingsTests
     [Fact]
     public void ChangingSceneNeedsItUnlocked()
     {
-        using (FirstRun.Game())
+        using (new Game())
         {
             Game.Click(Op + "movement/ChangeSceneBtn");
             Game.Click("UI/Common/ChangeScenePanel/HouseBtn");
@@ -120,7 +120,7 @@ public class SettingsTests
     [Fact]
     public void QuittingAsksFirst()
     {
-        using (FirstRun.Game())
+        using (new Game())
         {
             Game.Click("UI/DailyReward/OkBtn");
             Game.Click("UI/NoticeReward/reward01/OkBtn");
@@ -135,7 +135,7 @@ public class SettingsTests
             Game.Click("UI/NoticePanel/NoticeOutGame/YesExitBtn");
             Assert.True(EngineLoop.QuitRequested);
         }
-        using (FirstRun.Game(enter: false))
+        using (new Game(enter: false))
         {
             Game.Until(() => !Game.Active("StartMenu/loadingPanel"));
             Game.Key("Escape");

@@ -29,7 +29,7 @@ public class ShopTests
     [Fact]
     public void UnpaidTopUpGrantsNothing()
     {
-        using (FirstRun.Game())
+        using (new Game())
         {
             Game.Click("UI/OutSideUI/OutSideOperation/movement/PayBtn");
             Buy("propitems/payitem1");
@@ -45,7 +45,7 @@ public class ShopTests
     [Fact]
     public void PaidTopUpGrantsPackAndCard()
     {
-        using (FirstRun.Game())
+        using (new Game())
         using (new Paid())
         {
             Game.Click("UI/OutSideUI/OutSideOperation/movement/PayBtn");
@@ -77,7 +77,7 @@ public class ShopTests
     [Fact]
     public void GiftPacksNeedPaymentAndGrantOnce()
     {
-        using (FirstRun.Game())
+        using (new Game())
         {
             Game.Click("UI/OutSideUI/OutSideOperation/FirstBtn");
             // Unpaid: the first-charge gift sends to the shop, the daily gift is not bought.
@@ -138,7 +138,7 @@ public class ShopTests
     [Fact]
     public void MysteryShopSellsEachItemOnceForGoldfish()
     {
-        using (FirstRun.Game())
+        using (new Game())
         {
             Game.Click("UI/OutSideUI/OutSideOperation/movement/MagicShopBtn");
             string grid = "UI/Common/MagicShopPanel(Clone)/Scroll View/UIGrid/";
@@ -180,7 +180,7 @@ public class ShopTests
     [Fact]
     public void SmashEggsFreeThenForGoldfishOrTickets()
     {
-        using (FirstRun.Game())
+        using (new Game())
         {
             Game.Click("UI/OutSideUI/OutSideOperation/movement/EggBtn");
             string silver = "UI/Common/EggPanel(Clone)/Egg01/";
@@ -217,7 +217,7 @@ public class ShopTests
     [Fact]
     public void MagicGuideGivesGoldfishOnce()
     {
-        using (FirstRun.Game())
+        using (new Game())
         {
             Guide.GetInstance().setCurrentGuide(MagicGuideType.GuideMagic);
             Game.Click("UI/OutSideUI/OutSideOperation/movement/MagicShopBtn");

@@ -25,7 +25,7 @@ public class StartTests
     [Fact]
     public void StartShowsTheAnnouncementUntilOk()
     {
-        using (var game = FirstRun.Game(enter: false))
+        using (var game = new Game(enter: false))
         {
             Game.Until(() => Game.Active("StartMenu/noticeObj"));
             Assert.Equal("欢迎", Game.Find("StartMenu/noticeObj/Scroll View/title01").GetComponent<UILabel>().text);
@@ -40,7 +40,7 @@ public class StartTests
     [Fact]
     public void FirstStartSaveComesBackOnRestart()
     {
-        using (var game = FirstRun.Game(enter: false))
+        using (var game = new Game(enter: false))
         {
             game.Enter();
             string saved = JsonMapper.ToJson(Game.Data_.catsavedata);
