@@ -226,12 +226,7 @@ public partial class DataManager
 
     public int getCleanCount(int biglv, int id)
     {
-        List<int> list;
-        if (catsavedata.account.cleancountList.TryGetValue(biglv, out list))
-        {
-            return list[id - (biglv - 1) * 10 - 1];
-        }
-        return 5;
+        return getCleanList(catsavedata.account.cleancountList, biglv, 5)[id - (biglv - 1) * 10 - 1];
     }
 
     public void setCleanCount(int biglv, int id, int count)
@@ -242,12 +237,7 @@ public partial class DataManager
 
     public int getResetCleanCount(int biglv, int id)
     {
-        List<int> list;
-        if (catsavedata.account.resetcleancountList.TryGetValue(biglv, out list))
-        {
-            return list[id - (biglv - 1) * 10 - 1];
-        }
-        return 0;
+        return getCleanList(catsavedata.account.resetcleancountList, biglv, 0)[id - (biglv - 1) * 10 - 1];
     }
 
     public void setResetCleanCount(int biglv, int id, int count)

@@ -38,27 +38,13 @@ public partial class DataManager
 
     public void DailyCount(int id, int add)
     {
-        foreach (DailyBagSave s in catsavedata.dailybagssave)
-        {
-            if (s.id == id)
-            {
-                s.currentcount += add;
-                break;
-            }
-        }
+        GetDailySave(id).currentcount += add;
         WriteSave("dailybagssave");
     }
 
     public void DailyBagTaken(int id)
     {
-        foreach (DailyBagSave s in catsavedata.dailybagssave)
-        {
-            if (s.id == id)
-            {
-                s.taken = 1;
-                break;
-            }
-        }
+        GetDailySave(id).taken = 1;
         WriteSave("dailybagssave");
     }
 
@@ -107,19 +93,9 @@ public partial class DataManager
 
     public void AchieveBagTaken(int id)
     {
-        AchieveBagSave save = null;
-        foreach (AchieveBagSave s in catsavedata.achievebagssave)
+        AchieveBagSave save = GetAchieveSave(id);
+        if (!catsavedata.achievebagssave.Contains(save))
         {
-            if (s.id == id)
-            {
-                save = s;
-                break;
-            }
-        }
-        if (save == null)
-        {
-            save = new AchieveBagSave();
-            save.id = id;
             catsavedata.achievebagssave.Add(save);
         }
         save.taken = 1;
