@@ -44,6 +44,13 @@ namespace Host
             GameObject battle = GameObject.Find("Battle");
             battle.AddComponent<MonoComponent>();
             GameObject.Find("UI").AddComponent<MonoComponent>();
+            // Panels and notices start hidden until the game shows them.
+            foreach (string panel in new[] { "PayPanel", "VipPrivilegePanel", "TopPanel", "MengZhuPanel", "TopRewardPanel", "JiangliPanel",
+                "ActivitiesPanel", "SendPanel", "ChangeScenePanel", "CatListPanel", "CatTeamPanel", "CatInfoPanel", "FirstGiftPanel" })
+                GameObject.Find("UI/Common/" + panel).SetActive(false);
+            foreach (string notice in new[] { "Notice02", "Notice03", "Notice04", "Notice05", "Notice06", "Notice07", "NoticeCode",
+                "NoticeGame01", "NoticeGame02", "NoticeHorse", "NoticeHouse", "NoticeOutGame", "NoticePK", "NoticeSend" })
+                GameObject.Find("UI/NoticePanel/" + notice).SetActive(false);
             // Prefab wiring: these panels' remote focus starts in their list, which comes from the panel.
             foreach (string panel in new[] { "UI/Common/CatListPanel", "UI/Common/CatListPanel/CatDetail/EatInfoPanel", "UI/HouseUI/HouseOperation/ChooseCatPanel",
                 "UI/Common/SendPanel/SendDetail/TeamPanel", "UI/Common/ActivitiesPanel" })

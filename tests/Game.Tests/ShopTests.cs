@@ -20,6 +20,13 @@ public class ShopTests
         public void Dispose() { GSDK.PayAnswer = unpaid; }
     }
 
+    // The pay panel shows once the server's promotions have come in.
+    static void OpenPay()
+    {
+        Game.Click("UI/OutSideUI/OutSideOperation/movement/PayBtn");
+        Game.Until(() => Game.Active("UI/Common/PayPanel"));
+    }
+
     static void Buy(string item)
     {
         Game.Click(Pay + item + "/buybtn");
@@ -31,7 +38,7 @@ public class ShopTests
     {
         using (new Game())
         {
-            Game.Click("UI/OutSideUI/OutSideOperation/movement/PayBtn");
+            OpenPay();
             Buy("propitems/payitem1");
             Buy("yueka/yuekaitem1");
             Assert.Equal(0, Game.Account.goldfish);
@@ -48,7 +55,7 @@ public class ShopTests
         using (new Game())
         using (new Paid())
         {
-            Game.Click("UI/OutSideUI/OutSideOperation/movement/PayBtn");
+            OpenPay();
             // 60 goldfish for 6 yuan, doubled on the first charge of that pack.
             Buy("propitems/payitem1");
             Assert.Equal(120, Game.Account.goldfish);
