@@ -12,9 +12,10 @@ namespace Host
             EngineLoop.RegisterScene("start", BuildStart);
             EngineLoop.RegisterScene("main", BuildMain);
             EngineLoop.RegisterScene("battle", BuildBattle);
-            // The remote-control wiring's optional links (back button, click redirects) are left
+            // The remote-control wiring's optional links (back button, click redirects, scroll arrows) are left
             // empty by the scenes unless a panel sets them.
-            EngineLoop.Unwired.UnionWith(new[] { "ControlUITV.backBtn", "ControlUITV.OnClickToOtherBtn",
+            EngineLoop.Unwired.UnionWith(new[] { "ControlUITV.backBtn", "ControlUITV.OnClickToOtherBtn", "ControlUITV.ScrollViewUp",
+                "ControlUITV.ScrollViewDown", "ControlUITV.ScrollViewLeft", "ControlUITV.ScrollViewRight",
                 "TVBtn.OnClickToOtherBtn", "TVBtn.chooseAddYObj" });
         }
 
