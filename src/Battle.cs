@@ -609,6 +609,7 @@ private Personality personality;
         {
             if (cb.selfcat)
             {
+                selfMVPCat = cb;
                 if (cb.isMainPersonality(personality))
                 {
                     selfscore += cb.getMoeFinal(personality);

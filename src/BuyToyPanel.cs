@@ -98,6 +98,12 @@ public class BuyToyPanel : PanelBase
 					break;
 				DataManager.GetInstance().MinusGoldFish(currentToy[i-1].price);
 				DataManager.GetInstance().SetToyLevel(currentToy[i-1].id,1);
+				foreach (DailyBagSave a in DataManager.GetInstance().catsavedata.dailybagssave) {
+					if (DataManager.GetInstance().GetDailyMission(a.id).type == 11) {
+						DataManager.GetInstance().DailyCount(a.id, 1);
+						break;
+					}
+				}
 				OutSide.GetInstance().RefreshToy();
 				UIControl.GetInstance().ClosePanelUITV(GetInstance().transform.gameObject);
 				ToyPanel.GetInstance().transform.FindChild("Scroll View").gameObject.SetActive(true);

@@ -180,14 +180,24 @@ public partial class DataManager
         return price;
     }
 
-    /// 玩具商店：从未拥有的玩具里随机最多 3 个
+    /// 玩具商店：从未拥有的玩具里按出现权重随机最多 3 个
     public List<ToyInfo> RandomToys()
     {
         List<ToyInfo> last = GetLastToys();
         List<ToyInfo> toys = new List<ToyInfo>();
         while (toys.Count < 3 && last.Count > 0)
         {
-            int i = UnityEngine.Random.Range(0, last.Count);
+            int total = 0;
+            foreach (ToyInfo ti in last)
+            {
+                total += ti.appearweight;
+            }
+            int r = UnityEngine.Random.Range(0, total);
+            int i = 0;
+            while (i < last.Count - 1 && (r -= last[i].appearweight) >= 0)
+            {
+                i++;
+            }
             toys.Add(last[i]);
             last.RemoveAt(i);
         }

@@ -568,9 +568,9 @@ public class House
 			this.furnitures[i].transform.position = localPosition;
 		}
 		this.havefurns.Clear();
+		this.furnid.Clear();
 		foreach (FurnitureSave item in DataManager.GetInstance().catsavedata.furnituresave)
 		{
-			this.furnid.Clear();
 			if (item.lv > 0 && this.IsShow(item))
 			{
 				this.furnitures[item.id - 1].Show(true);
@@ -1500,9 +1500,9 @@ public class House
 			this.havefurns.Clear();
 		}
 		this.FunrNum = 0;
+		this.furnid.Clear();
 		foreach (FurnitureSave item in DataManager.GetInstance().catsavedata.furnituresave)
 		{
-			this.furnid.Clear();
 			if (item.lv > 0 && this.IsShow(item))
 			{
 				this.furnitures[item.id - 1].Show(true);

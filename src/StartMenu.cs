@@ -106,8 +106,6 @@ public class StartMenu : MonoBehaviour {
 
     private void SelfStart()
     {
-        //初始化时间
-        GetSeverTime.GetInstance().GetServerTimeForPHP();
         //禁止省电模式
         Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
 
@@ -277,6 +275,8 @@ public class StartMenu : MonoBehaviour {
         //请求公告
         requestFunction.GetInstance().transform = GameObject.Find("PHPRequest").transform;
         RequestForPHP.GetInstance().Init(GameObject.Find("PHPRequest").transform);
+        //初始化时间
+        GetSeverTime.GetInstance().GetServerTimeForPHP();
         if (!GameManager.IsInternalNetworkPlatform)
         {
             loadingPanel.SetActive(true);

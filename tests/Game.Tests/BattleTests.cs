@@ -260,6 +260,24 @@ public class BattleTests
     }
 
     [Fact]
+    public void ASkippedArenaWinCounts()
+    {
+        using (Start())
+        {
+            OpenArena();
+            int me = RequestForPHP.GetInstance().MyRankPosition;
+            Game.Click(Top + "myranklist/myranklist_5");
+            Game.Click(Top + "myranklist/myranklist_5/challengeBtn");
+            Game.Wait(5);
+            Game.Click(Fight + "PauseBtn");
+            Game.Click(Fight + "PausePanel/SkipBtn");
+            Game.Until(() => Game.Account.FightPeopleWinCount == 1, 10);
+            Assert.Equal(TopPanel.GetInstance().onFightData.rankPosition, Game.Account.TopOrder);
+            Assert.True(Game.Account.TopOrder < me);
+        }
+    }
+
+    [Fact]
     public void ClaimArenaRewards()
     {
         using (Start())

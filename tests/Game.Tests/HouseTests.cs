@@ -82,6 +82,20 @@ public class HouseTests
         }
     }
 
+    [Fact]
+    public void EveryShownPieceRaisesTheGiftChances()
+    {
+        using (new Game())
+        {
+            for (int id = 1; id <= 7; id++) Game.Data_.SetFurnitureLevel(id, 1);
+            GoHouse();
+            // pieces 1-6 stand in scene 1 (piece 7 in scene 2): 15 % each, plus their own
+            Assert.Equal(15 + 18, House.GetInstance().songdaoju);
+            Assert.Equal(15 + 21, House.GetInstance().hangandu);
+            Assert.Equal(9, House.GetInstance().issonglitwo);
+        }
+    }
+
     // The PutCatPanel icon that shows this cat (icons are filled in sorted order).
     static string PutCatIcon(int cat)
     {

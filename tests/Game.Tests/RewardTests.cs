@@ -92,6 +92,26 @@ public class RewardTests
     }
 
     [Fact]
+    public void BuyingAToyDoesTheToyMission()
+    {
+        using (new Game())
+        {
+            string op = "UI/OutSideUI/OutSideOperation/";
+            Game.Click(op + "movement/ToyBtn");
+            Game.Click(op + "ToyPanel/Scroll View/UIGrid/Toy01/button1");
+            Game.Data_.AddGoldFish(Game.Account.randomToys[0].price);
+            Game.Click(op + "ToyPanel/BuyToyPanel/Toy01");
+            Game.Click(op + "PutToyPanel/ContinueBtn");
+            // mission 7 "购买玩具": 2 cans
+            OpenActivities(3);
+            int can = Game.Account.can;
+            Game.Click(Acts + "Contents/content3/Scroll View/UIGrid/item1/btn");
+            Assert.Equal(1, Game.Data_.GetDailySave(7).taken);
+            Assert.Equal(can + 2, Game.Account.can);
+        }
+    }
+
+    [Fact]
     public void OnlineTimeReward()
     {
         using (new Game())
