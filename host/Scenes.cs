@@ -52,6 +52,13 @@ namespace Host
             foreach (string notice in new[] { "Notice02", "Notice03", "Notice04", "Notice05", "Notice06", "Notice07", "NoticeCode",
                 "NoticeGame01", "NoticeGame02", "NoticeHorse", "NoticeHouse", "NoticeOutGame", "NoticePK", "NoticeSend" })
                 GameObject.Find("UI/NoticePanel/" + notice).SetActive(false);
+            foreach (string panel in new[] { "UI/LoadUI/loadingPanel", "UI/Reward", "UI/NoticeReward", "UI/FightUI/FightOperation/WinPanel", "UI/FightUI/FightOperation/LosePanel",
+                "UI/FightUI/FightOperation/PausePanel", "UI/FightUI/FightOperation/WinPanelTop", "UI/OutSideUI/OutSideOperation/PutToyPanel",
+                "UI/HouseUI/HouseOperation/PutFurniturePanel" })
+                GameObject.Find(panel).SetActive(false);
+            Transform ready = ((GameObject)Resources.Load("Prefabs/UI/MatchPanel/MatchReadyPanel")).transform;
+            ready.Find("CleanPanel").gameObject.SetActive(false);
+            ready.Find("RulePanel").gameObject.SetActive(false);
             // Prefab wiring: these panels' remote focus starts in their list, which comes from the panel.
             foreach (string panel in new[] { "UI/Common/CatListPanel", "UI/Common/CatListPanel/CatDetail/EatInfoPanel", "UI/HouseUI/HouseOperation/ChooseCatPanel",
                 "UI/Common/SendPanel/SendDetail/TeamPanel", "UI/Common/ActivitiesPanel" })
@@ -79,19 +86,26 @@ namespace Host
             // The activity page: its tab list holds item1..8, tab itemN shows contentN; the daily
             // missions have a row each, the liveness chests three reward items.
             Transform acts = GameObject.Find("UI/Common/ActivitiesPanel").transform;
-            ControlUITV tabs = acts.Find("Scroll View").GetComponent<ControlUITV>();
-            tabs.buttons = new TVBtn[8];
-            tabs.XCount = 1;
-            tabs.YCount = 8;
+            string[] items = new string[8];
             for (int i = 1; i <= 8; i++)
             {
-                Transform tab = acts.Find("Scroll View/UIGrid/item" + i);
-                tab.GetComponent<UIToggledObjects>().activate.Add(acts.Find("Contents/content" + i).gameObject);
-                tabs.buttons[i - 1] = tab.GetComponent<TVBtn>();
+                items[i - 1] = "UIGrid/item" + i;
+                acts.Find("Scroll View/UIGrid/item" + i).GetComponent<UIToggledObjects>().activate.Add(acts.Find("Contents/content" + i).gameObject);
             }
-            tabs.refresh();
+            Table(acts.Find("Scroll View"), 1, items);
             for (int i = 1; i <= DataManager.GetInstance().catdata.dailymissons.Count; i++) acts.Find("Contents/content3/Scroll View/UIGrid/item" + i);
             for (int i = 1; i <= 3; i++) acts.Find("Contents/content3/Items/item0" + i);
+            // The star chests in a row; the workers, fishers over gardeners; the quit notice's two buttons.
+            Table(((GameObject)Resources.Load("Prefabs/UI/MatchPanel/xingxingRewardPanel")).transform, 3, "Reward01", "Reward02", "Reward03");
+            int workers = DataManager.GetInstance().catsavedata.account.fisherList.Count;
+            string[] icons = new string[workers * 2];
+            for (int i = 1; i <= workers; i++)
+            {
+                icons[i - 1] = "Fisher0" + i;
+                icons[workers + i - 1] = "Gardener0" + i;
+            }
+            Table(GameObject.Find("UI/GardenUI/GardenOperation/WorkerPanel").transform, workers, icons);
+            Table(GameObject.Find("UI/NoticePanel/NoticeOutGame").transform, 2, "YesExitBtn", "NoExitBtn");
             // The rewards page's remote focus starts in its achievement list.
             GameObject.Find("UI/Common/JiangliPanel").GetComponent<ControlUITV>().DefaultUITV =
                 GameObject.Find("UI/Common/JiangliPanel/Contents/content2/Scroll View").GetComponent<ControlUITV>();
@@ -99,6 +113,17 @@ namespace Host
             GameApplication app = new GameObject("GameApplication").AddComponent<GameApplication>();
             app.OutsideObj = world.Find("Outside").gameObject;
             app.BattleObj = battle;
+        }
+
+        // A panel's remote button table (prefab data): the buttons at these paths below the panel, xCount a row.
+        static void Table(Transform panel, int xCount, params string[] paths)
+        {
+            ControlUITV control = panel.GetComponent<ControlUITV>();
+            control.buttons = new TVBtn[paths.Length];
+            for (int i = 0; i < paths.Length; i++) control.buttons[i] = panel.Find(paths[i]).GetComponent<TVBtn>();
+            control.XCount = xCount;
+            control.YCount = paths.Length / xCount;
+            control.refresh();
         }
 
         // The fight stage, loaded over "main".

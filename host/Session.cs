@@ -1,5 +1,5 @@
 // The host's session: starts the game the way Unity would and runs the commands
-// key NAME, click PATH, show [PATH], wait SECONDS and quit, each returning what it printed.
+// key NAME, click PATH, type PATH TEXT, show [PATH], wait SECONDS and quit, each returning what it printed.
 using System;
 using System.Diagnostics;
 using System.Globalization;
@@ -53,6 +53,15 @@ namespace Host
                     GameObject target = EngineLoop.Find(arg);
                     if (target == null) return "no object " + arg + "\n";
                     EngineLoop.Click(target);
+                    Wait(CommandSeconds);
+                    return "";
+                case "type":
+                    // TEXT is the last word; a PATH alone empties the field
+                    int cut = arg.LastIndexOf(' ');
+                    string text = EngineLoop.Find(arg) != null || cut < 0 ? "" : arg.Substring(cut + 1);
+                    GameObject field = EngineLoop.Find(text.Length == 0 ? arg : arg.Substring(0, cut));
+                    if (field == null) return "no object " + arg + "\n";
+                    field.GetComponent<UIInput>().value = text;
                     Wait(CommandSeconds);
                     return "";
                 case "show":

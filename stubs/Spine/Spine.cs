@@ -74,7 +74,7 @@ namespace Spine.Unity
     {
         public string initialSkinName;
         public float timeScale = 1f;
-        public Spine.AnimationState state;
+        public Spine.AnimationState state = new Spine.AnimationState();
         public Spine.Skeleton skeleton { get; private set; }
 
         public string AnimationName { get { return state == null ? null : state.Current(0); } }
@@ -83,10 +83,10 @@ namespace Spine.Unity
 
         public void Initialize(bool overwrite)
         {
-            if (state != null && !overwrite) return;
+            if (skeleton != null && !overwrite) return;
             skeleton = new Spine.Skeleton();
             if (!string.IsNullOrEmpty(initialSkinName)) skeleton.SetSkin(initialSkinName);
-            state = new Spine.AnimationState();
+            if (overwrite) state = new Spine.AnimationState();
         }
 
         void Update() { if (state != null) state.Update(UnityEngine.Time.deltaTime * timeScale); }

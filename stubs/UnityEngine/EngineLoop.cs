@@ -9,7 +9,8 @@
  *                                            coroutines, then the Destroy queue; injected keys/axes are cleared after it
  *   PressKey(KeyCode key)                    key is down in the next frame (GetKeyDown, GetKey), up in the one after
  *   SetAxis(string axis, float value)        Input.GetAxis/GetAxisRaw(axis) in the next frame
- *   Click(GameObject go)                     go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver)
+ *   Click(GameObject go)                     go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver), unless
+ *                                            go's collider is off
  *   Roots                                    the live root GameObjects
  *   Find(string path)                        "a/b/c" from the roots; null when absent (makes no blanks)
  *   FixedStep, PersistentDataPath, StreamingAssetsPath   settings (Application reads the paths)
@@ -56,7 +57,12 @@ namespace UnityEngine
         public static void LoadScene(string name) { LoadScene(name, false); }
         public static void PressKey(KeyCode key) { Input.pending.Add(key); }
         public static void SetAxis(string axis, float value) { Input.pendingAxes[axis] = value; }
-        public static void Click(GameObject go) { go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver); }
+        public static void Click(GameObject go)
+        {
+            // as NGUI, no click reaches an object whose collider is off
+            if (go.Get(typeof(Collider)) is Collider c && !c.enabled) return;
+            go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+        }
 
         public static GameObject Find(string path)
         {

@@ -78,6 +78,8 @@ namespace UnityEngine
         {
             var list = new List<T>();
             Collect(list, includeInactive);
+            // a blank holds what the prefab's object held: the component GetComponent gives it
+            if (list.Count == 0 && blank && (includeInactive || activeInHierarchy) && GetComponent(typeof(T)) is T own) list.Add(own);
             return list.ToArray();
         }
         void Collect<T>(List<T> list, bool includeInactive)

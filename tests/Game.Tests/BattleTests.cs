@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
@@ -194,24 +195,28 @@ public class BattleTests
     {
         using (Start())
         {
-            for (int id = 1; id <= 5; id++) Game.Data_.SetFightLevel(id, Personality.BEAUTIFUL, 4);   // 20 stars
-            int silver = Game.Account.silverfish, can = Game.Account.can;
+            for (int id = 1; id <= 8; id++) Game.Data_.SetFightLevel(id, Personality.BEAUTIFUL, 4);   // 32 stars: chests 1 and 2
+            int silver = Game.Account.silverfish, can = Game.Account.can, gold = Game.Account.goldfish;
             Game.Click(Menu + "MatchBtn");
             string chests = Match + "xingxingRewardPanel(Clone)/";
-            // The panel opens on the first chest it can give: a click on it claims it.
+            // The panel opens on the first chest it can give; a click on another moves the focus there, the next claims it.
             Game.Click(Match + "PersonalPanel/Scroll View/UIGrid/levelreward01");
+            Game.Click(chests + "Reward02");
+            Game.Click(chests + "Reward02");
+            Assert.Equal(new List<int> { 0, 1, 0 }, Game.Data_.GetLevelRewardBigLv(1));
+            Assert.Equal(gold + 20, Game.Account.goldfish);
+            // Chest 1 likewise, once.
             Game.Click(chests + "Reward01");
-            Assert.Equal(new List<int> { 1, 0, 0 }, Game.Data_.GetLevelRewardBigLv(1));
+            Game.Click(chests + "Reward01");
+            Assert.Equal(new List<int> { 1, 1, 0 }, Game.Data_.GetLevelRewardBigLv(1));
             Assert.Equal(silver + 2000, Game.Account.silverfish);
             Assert.Equal(can + 3, Game.Account.can);
             Game.Click(chests + "Reward01");
             Assert.Equal(silver + 2000, Game.Account.silverfish);
-            // Reopened, it is on chest 2, which needs 30 stars.
-            Game.Click(chests + "CloseBtn");
-            Game.Click(Match + "PersonalPanel/Scroll View/UIGrid/levelreward01");
-            Game.Click(chests + "Reward02");
-            Assert.Equal(new List<int> { 1, 0, 0 }, Game.Data_.GetLevelRewardBigLv(1));
-            Assert.Equal(silver + 2000, Game.Account.silverfish);
+            // Chest 3 needs 40 stars.
+            Game.Click(chests + "Reward03");
+            Game.Click(chests + "Reward03");
+            Assert.Equal(new List<int> { 1, 1, 0 }, Game.Data_.GetLevelRewardBigLv(1));
         }
     }
 
@@ -256,6 +261,24 @@ public class BattleTests
             Game.Click("UI/NoticePanel/Notice04/YesBtn");
             Assert.Equal(5, Game.Account.FightTotalCount);
             Assert.Equal(silver - 20, Game.Account.silverfish);
+        }
+    }
+
+    [Fact]
+    public void TheLocalArenaOpensOnAnInternalBuild()
+    {
+        Environment.SetEnvironmentVariable("GAME_INTERNAL", "1");
+        try
+        {
+            using (Start())
+            {
+                OpenArena();
+                Assert.True(Game.Data_.isHaveTableInTheSaveData("LocalTopRank"));
+            }
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("GAME_INTERNAL", null);
         }
     }
 

@@ -55,6 +55,20 @@ public class GardenTests
     }
 
     [Fact]
+    public void AnEmptyPlotWithoutAGardenerHiresOne()
+    {
+        using (new Game())
+        {
+            GoGarden();
+            Game.Click(G + "movement/PieceBtn");
+            Game.Click(G + "PiecePanel/Piece2");
+            Assert.True(Game.Active(G + "WorkerPanel"));
+            Game.Click(G + "WorkerPanel/WokerDetailPanel/UpdateBtn");
+            Assert.Equal(1, Game.Account.gardenerList[1]);
+        }
+    }
+
+    [Fact]
     public void OfflineFishingPaysUpToTheFishersCap()
     {
         using (var game = new Game(enter: false))

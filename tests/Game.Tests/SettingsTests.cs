@@ -1,4 +1,5 @@
 using System;
+using Host;
 using UnityEngine;
 using Xunit;
 
@@ -9,7 +10,7 @@ public class SettingsTests
 
     static void Redeem(string code)
     {
-        Game.Find(Set + "move/Jihuoma").GetComponent<UIInput>().value = code;
+        Assert.Equal("", Session.Run("type " + Set + "move/Jihuoma " + code));
         Game.Click(Set + "move/Btn");
         Game.Until(() => loadingPanel.startLoading.Count == 0 && !Game.Active("UI/LoadUI/loadingPanel"));
     }
@@ -62,7 +63,10 @@ public class SettingsTests
             Redeem("CATFISH");
             Redeem("CATFISH");
             Redeem("NOSUCHCODE");
+            // one message at most every 1.5 s
+            Game.Wait(2);
             Redeem("");
+            Assert.Contains("请输入激活码", Game.Show("UI/NoticePanel"));
             Assert.Equal(100, Game.Account.goldfish);
             Assert.Equal(2000, Game.Account.silverfish);
         }
@@ -132,7 +136,9 @@ public class SettingsTests
             Assert.False(EngineLoop.QuitRequested);
             Game.Key("Escape");
             Assert.True(Game.Active("UI/NoticePanel/NoticeOutGame"));
-            Game.Click("UI/NoticePanel/NoticeOutGame/YesExitBtn");
+            // by remote: the notice opens on "no", left of it is "yes"
+            Game.Key("LeftArrow");
+            Game.Key("Return");
             Assert.True(EngineLoop.QuitRequested);
         }
         using (new Game(enter: false))
