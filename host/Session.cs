@@ -58,8 +58,13 @@ namespace Host
                 case "type":
                     // TEXT is the last word; a PATH alone empties the field
                     int cut = arg.LastIndexOf(' ');
-                    string text = EngineLoop.Find(arg) != null || cut < 0 ? "" : arg.Substring(cut + 1);
-                    GameObject field = EngineLoop.Find(text.Length == 0 ? arg : arg.Substring(0, cut));
+                    GameObject field = EngineLoop.Find(arg);
+                    string text = "";
+                    if (field == null && cut >= 0)
+                    {
+                        field = EngineLoop.Find(arg.Substring(0, cut));
+                        text = arg.Substring(cut + 1);
+                    }
                     if (field == null) return "no object " + arg + "\n";
                     field.GetComponent<UIInput>().value = text;
                     Wait(CommandSeconds);
