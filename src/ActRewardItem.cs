@@ -79,7 +79,7 @@ public class ActRewardItem
         {
 
             if (j > 2)
-                return;
+                break;
             propname[j].text = GameManager.GetRewardTypeName((RewardType)type_[i], targetid_[i]);
             var arrow = transform.FindChild("jianglicon" + (i + 1) + "/arrow").gameObject;
             arrow.SetActive(false);
