@@ -955,7 +955,7 @@ public class ActivityPanel : PanelBase
     private void conten3Left(object obj)
     {
         ControlUITV c = (ControlUITV)obj; //uitv所控制的物体
-        Debug.Log(" uitv.nowBtn.IndexX = " + c.nowBtn.IndexX);
+        if (c.nowBtn != null) Debug.Log(" uitv.nowBtn.IndexX = " + c.nowBtn.IndexX);
         if ((c.nowBtn != null) && c.nowBtn.IndexX == 0)
         {
             backToScrollView(obj);
@@ -1057,7 +1057,7 @@ public class ActivityPanel : PanelBase
     public void AfterInit()
     {
         if (!hasInit) { return; }
-        if (DataManager.GetInstance().GetLaetRefVIPGiftTime().ToString() == "1/1/0001 12:00:00 AM")
+        if (DataManager.GetInstance().GetLaetRefVIPGiftTime() == DateTime.MinValue)
         {
             RefGift();//并且更新一次时间
             DataManager.GetInstance().SetLastRefVIPgiftTime(GetSeverTime.GetInstance().GetTime());
