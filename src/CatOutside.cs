@@ -25,6 +25,8 @@ public class CatOutside
     //  是否已完成需求
     public bool hasfeed = true;
     public GameObject t = new GameObject();
+    //  t 是否仍是初始的空物体
+    private bool tisplaceholder = true;
 
     public void Init(CatInfo ci)
     {
@@ -135,6 +137,11 @@ public class CatOutside
                 string s = catinfo.outsidetalk[UnityEngine.Random.Range(0, catinfo.outsidetalk.Count)];
                 // The bubble goes right of the head when the cat sits left of x = -5, and left of
                 // it otherwise. A new bubble is made only while the previous one is inactive.
+                if (tisplaceholder)
+                {
+                    UnityEngine.Object.Destroy(t);
+                    tisplaceholder = false;
+                }
                 if (transform.localPosition.x < -5)
                 {
                     t = UIControl.GetInstance().InitSay2(cathead.position + new Vector3(1f, 1f), s);
