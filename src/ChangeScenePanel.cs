@@ -49,7 +49,7 @@ public class ChangeScenePanel : PanelBase
     {
         for (int i = 0; i < rotations.Length; i++)
         {
-            rotations[i].transform.rotation = new Quaternion();
+            rotations[i].transform.rotation = Quaternion.identity;
         }
         switch (mode)
         {
@@ -168,7 +168,7 @@ public class ChangeScenePanel : PanelBase
             else
             {
                 rotations[i].enabled = false;
-                rotations[i].transform.localRotation = new Quaternion();
+                rotations[i].transform.localRotation = Quaternion.identity;
             }
         }
     }
