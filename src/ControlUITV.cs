@@ -337,7 +337,7 @@ public class ControlUITV : MonoBehaviour {
 		{
 			int above = i / YC;
 			int zhengchu = i % YC;
-			int xRoundPlus = above + zhengchu;
+			int xRoundPlus = above + (zhengchu > 0 ? 1 : 0);
 			int yTemp;
 			if (zhengchu > 0) yTemp = zhengchu;
 			else yTemp = YC;
@@ -448,7 +448,7 @@ public class ControlUITV : MonoBehaviour {
 	/// </summary>
 	private void onClickAnyKeyBtn()
 	{
-		if(this.nowBtn && this.nowBtn.IsAnyKey && backBtn.activeSelf)
+		if(this.nowBtn && this.nowBtn.IsAnyKey && backBtn && backBtn.activeSelf)
 		{
 			this.nowBtn.SendMessage("OnClick");
 		}
@@ -478,7 +478,7 @@ public class ControlUITV : MonoBehaviour {
 		bool re = false;
 		
 		//点击任意键处理
-		if (this.nowBtn && this.nowBtn.IsAnyKey && backBtn.activeSelf)
+		if (this.nowBtn && this.nowBtn.IsAnyKey && backBtn && backBtn.activeSelf)
 		{
 			SoundManager.GetInstance().PlaySound("onMove");
 			onClickAnyKeyBtn();
@@ -811,19 +811,19 @@ public class ControlUITV : MonoBehaviour {
 				judgeKeyPressDown = JudgeUp();
 			}
 			//下
-			if (Input.GetAxisRaw("Axis 2") < -0.1 || Input.GetAxis("Axis 6") > 0.2f)
+			else if (Input.GetAxisRaw("Axis 2") < -0.1 || Input.GetAxis("Axis 6") > 0.2f)
 			{
 				if (onClickDoOther(enterKey.Down)) return;
 				judgeKeyPressDown = JudgeDown();
 			}
 			//左
-			if (Input.GetAxis("Axis 5") < -0.5f || Input.GetAxisRaw("Axis 1") < -0.5)
+			else if (Input.GetAxis("Axis 5") < -0.5f || Input.GetAxisRaw("Axis 1") < -0.5)
 			{
 				if (onClickDoOther(enterKey.Left)) return;
 				judgeKeyPressDown = JudgeLeft();
 			}
 			//右
-			if (Input.GetAxis("Axis 5") > 0.5f || Input.GetAxisRaw("Axis 1") > 0.5)
+			else if (Input.GetAxis("Axis 5") > 0.5f || Input.GetAxisRaw("Axis 1") > 0.5)
 			{
 				if (onClickDoOther(enterKey.Right)) return;
 				judgeKeyPressDown = JudgeRight();
@@ -862,7 +862,7 @@ public class ControlUITV : MonoBehaviour {
 				if (onClickDoOther(enterKey.Enter)) return;
 				
 				//判断是否需要处理按键为任意键操作
-				if(this.nowBtn && this.nowBtn.IsAnyKey && backBtn.activeSelf)
+				if(this.nowBtn && this.nowBtn.IsAnyKey && backBtn && backBtn.activeSelf)
 				{
 					this.nowBtn.SendMessage("OnClick");
 					return;
@@ -1353,7 +1353,7 @@ public class ControlUITV : MonoBehaviour {
 			if (nowY + 1 < buttons2v.GetLength(0))
 			{
 				//下一行最左边开始再不同位置重定位
-				for (; nowX - rightX > 0;rightX++)
+				for (; nowX - rightX >= 0;rightX++)
 				{
 					if (buttons2v[nowY + 1 , nowX - rightX] 
 					    && buttons2v[nowY + 1 , nowX - rightX].isActiveAndEnabled)
