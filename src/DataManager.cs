@@ -3,6 +3,7 @@ using System.Collections;
 using System.Xml.Serialization;
 using System;
 using System.Text;
+using System.Globalization;
 using System.Collections.Generic;
 using System.Xml.Schema;
 using LitJson;
@@ -59,7 +60,7 @@ public partial class DataManager {
             str = queary.GetString("UpdateMoe").Split(',');
             foreach (var s in str)
             {
-                info.updatemoe.Add(float.Parse(s));
+                info.updatemoe.Add(float.Parse(s, CultureInfo.InvariantCulture));
             }
             if (info.updatemoe.Count >= 5)
             {
@@ -70,7 +71,7 @@ public partial class DataManager {
             str = queary.GetString("ShowUpdateMoe").Split(',');
             foreach (var s in str)
             {
-                info.showupdatemoe.Add(float.Parse(s));
+                info.showupdatemoe.Add(float.Parse(s, CultureInfo.InvariantCulture));
             }
             if (info.showupdatemoe.Count >= 5)
             {
@@ -96,7 +97,7 @@ public partial class DataManager {
                 foreach (var s in str)
                 {
                     string[] str2 = s.Split(',');
-                    Vector3 v = new Vector3(float.Parse(str2[0]), float.Parse(str2[1]));
+                    Vector3 v = new Vector3(float.Parse(str2[0], CultureInfo.InvariantCulture), float.Parse(str2[1], CultureInfo.InvariantCulture));
                     info.selfpos.Add(v);
                 }
                 GameManager.selfposcatList.Add(info.id);
@@ -122,7 +123,7 @@ public partial class DataManager {
                     foreach (var s2 in str2)
                     {
                         string[] str3 = s2.Split(',');
-                        posList.Add(new Vector3(float.Parse(str3[0]), float.Parse(str3[1])));
+                        posList.Add(new Vector3(float.Parse(str3[0], CultureInfo.InvariantCulture), float.Parse(str3[1], CultureInfo.InvariantCulture)));
                     }
                     i++;
                     info.selfposHouseDic.Add(i, posList);

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -561,8 +562,8 @@ public class House
 			float[] array = new float[2];
 			string scenePosStr = DataManager.GetInstance().GetFurnitureScenePosStr(i + 1, DataManager.GetInstance().GetIndoorScene());
 			string[] array2 = scenePosStr.Split(',');
-			array[0] = float.Parse(array2[0]);
-			array[1] = float.Parse(array2[1]);
+			array[0] = float.Parse(array2[0], CultureInfo.InvariantCulture);
+			array[1] = float.Parse(array2[1], CultureInfo.InvariantCulture);
 			Vector3 localPosition = Vector3.zero;
 			localPosition = new Vector3(array[0], array[1]);
 			this.furnitures[i].transform.position = localPosition;
@@ -1478,8 +1479,8 @@ public class House
 					float[] array = new float[2];
 					string scenePosStr = DataManager.GetInstance().GetFurnitureScenePosStr(furniture.id, DataManager.GetInstance().GetIndoorScene());
 					string[] array2 = scenePosStr.Split(',');
-					array[0] = float.Parse(array2[0]);
-					array[1] = float.Parse(array2[1]);
+					array[0] = float.Parse(array2[0], CultureInfo.InvariantCulture);
+					array[1] = float.Parse(array2[1], CultureInfo.InvariantCulture);
 					Vector3 localPosition = Vector3.zero;
 					localPosition = new Vector3(array[0], array[1]);
 					gameObject.transform.position = localPosition;

@@ -7,6 +7,7 @@
  * catsoutside is the list that need counts and panels read.
  */
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using UnityEngine;
 using PathologicalGames;
@@ -70,7 +71,7 @@ public class OutSide
                 Vector3 v = Vector3.zero;
                 if (l.Length > 1)
                 {
-                    v = new Vector3(float.Parse(l[0]), float.Parse(l[1]));
+                    v = new Vector3(float.Parse(l[0], CultureInfo.InvariantCulture), float.Parse(l[1], CultureInfo.InvariantCulture));
                 }
                 else
                 {
