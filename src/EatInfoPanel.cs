@@ -218,7 +218,7 @@ public class EatInfoPanel : PanelBase
 		menglizhi.text	=	DataManager.GetInstance().getCatMoeTotal(cs)	+	string.Empty;
 		if(catpos.transform.childCount > 0)
 		{
-			GameObject.Destroy(catpos.transform.GetChild(0).gameObject);
+			OutSide.GetInstance().pool.Despawn(catpos.transform.GetChild(0));
 		}
 		GameObject class01test	=	OutSide.GetInstance().pool.Spawn("Cat0"+cs.id).gameObject;
 		class01test.transform.parent	=	catpos;
