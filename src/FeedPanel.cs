@@ -393,7 +393,7 @@ public class FeedPanel : PanelBase
 		favorSlider.value = showfavor / (float)catinfo.favor;
 		favorLabel.text = showfavor + "/" + catinfo.favor;
 
-		lvLabel.text = "等级" + catsave.lv;
+		lvLabel.text = "等级" + showlv;
 	}
 
 	/// <summary>
