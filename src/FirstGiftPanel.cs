@@ -323,7 +323,7 @@ public class FirstGiftPanel : PanelBase
 		{
 			if (GSDK.Instance.GSDKChannelName == "cyberTV")
 			{
-				string[] price = GSDKpay.GetInstance().GetGsdkPrice(int.Parse(GSDKpay.GetInstance().prop[14][1]));
+				string[] price = GSDKpay.GetInstance().GetGsdkPrice(int.Parse(GSDKpay.GetInstance().prop[GameManager.IsInternalNetworkPlatform ? 16 : 14][1]));
 				string _price = string.Empty;
 				if (price[0] == "RMB")
 				{
