@@ -465,7 +465,7 @@ public class GameApplication : MonoBehaviour {
             
             onlinetime = 0;
 
-            if (GetSeverTime.GetInstance().GetTime().DayOfWeek != DataManager.GetInstance().catsavedata.account.mysterytime.DayOfWeek)
+            if (GetSeverTime.GetInstance().GetTime().Date != DataManager.GetInstance().catsavedata.account.mysterytime.Date)
             {
                 DataManager.GetInstance().SetMysteryTime();
                 MagicShopPanel.GetInstance().ResetShop();

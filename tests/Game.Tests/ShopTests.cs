@@ -164,6 +164,10 @@ public class ShopTests
             Game.Click(grid + "item02/btn");
             Assert.False(Game.Active("UI/NoticePanel/Notice04"));
             Assert.Equal(0, Game.Data_.catsavedata.mysterysave[1].hasBuy);
+            // A week later, on the same weekday: the stock is new
+            Game.Account.mysterytime = GetSeverTime.GetInstance().GetTime().AddDays(-7);
+            Game.Wait(2);
+            Assert.All(Game.Data_.catsavedata.mysterysave, x => Assert.Equal(0, x.hasBuy));
         }
     }
 
