@@ -1076,7 +1076,10 @@ public class GameManager
             {
                 skillstr += i+",";
             }
-            skillstr.Remove(skillstr.Length - 1, 1);
+            if (skillstr.Length > 0)
+            {
+                skillstr = skillstr.Remove(skillstr.Length - 1, 1);
+            }
             cat["info"]["skilllv"] = skillstr;
             catinfos["cat" + caty] =cat.ToJson();
         }
@@ -1425,7 +1428,9 @@ public class GameManager
                                             a.c_id =id;
                                             a.count = num;
                                             a.des = "猫宅家具ID" + id + "X" + num;
-                                            a.reward.type = RewardType.GOLDFISH;
+                                            a.reward.type = RewardType.FURNITURE;
+                                            a.reward.targetid = id;
+                                            a.reward.count = num;
                                             list.Add(a);
                                             if (NowGet)
                                             {
