@@ -216,7 +216,8 @@ public class Garden
             if (lastTimestamp != null && lastTimestamp != "0")
             {
                 DateTime nowDate;
-                DateTime.TryParse(lastTimestamp, out nowDate);
+                if (!DateTime.TryParse(lastTimestamp, out nowDate))
+                    nowDate = GetSeverTime.GetInstance().GetTime();
                 int _min = Convert.ToInt32((GetSeverTime.GetInstance().GetTime() - nowDate).TotalMinutes);
                 Debug.Log("min = " + _min);
                 if (_min > 0)
