@@ -7,6 +7,7 @@ public class Gardener
     private string nextAnimation = string.Empty;
     public Transform transform;
     private bool nextLoop = true;
+    private bool nextTimed;
     private float nextLoopTime;
     private float retime;
     public int TreeState;
@@ -55,12 +56,13 @@ public class Gardener
         {
             if (nextAnimation != skeletonanimation.state.ToString())
                 skeletonanimation.state.SetAnimation(0, nextAnimation, nextLoop);
-            if (!nextLoop)
+            if (!nextLoop || nextTimed)
             {
                 if (nextLoopTime <= 0)
                 {
                     nextAnimation = string.Empty;
                     nextLoop = true;
+                    nextTimed = false;
                 }
             }
         }
@@ -93,13 +95,15 @@ public class Gardener
     public void SetGardenerAnimation(string animation, bool loop)
     {
         nextLoop = loop;
+        nextTimed = false;
         nextAnimation = animation;
         nextLoopTime = 0;
         retime = 0;
     }
     public void SetGardenerAnimation(string animation, bool loop, float Time)
     {
-        nextLoop = false;
+        nextLoop = loop;
+        nextTimed = true;
         nextAnimation = animation;
         nextLoopTime = Time;
         retime = 0;
