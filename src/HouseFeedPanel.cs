@@ -237,7 +237,7 @@ public class HouseFeedPanel : PanelBase
 	void RefreshFavor(){
 		favorSlider.value = (float)showfavor / (float)catinfo.favor;
 		favorLabel.text = showfavor + "/" + catinfo.favor;
-		lvLabel.text = "等级" + catsave.lv;
+		lvLabel.text = "等级" + showlv;
 	}
 
 	public void RefreshFavor(CatSave catsave){
