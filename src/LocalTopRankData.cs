@@ -190,7 +190,7 @@ public class LocalTopRankData
             if (DateTime.TryParse(DataManager.GetInstance().catsavedata.account.LocalTopThemeTime, out oldtime))
             {
 
-                TimeSpan span = sevenDayTime - oldtime;
+                TimeSpan span = sevenDayTime.Date - oldtime.Date;
                 double day = span.TotalDays;
                 int weekday = Convert.ToInt32(sevenDayTime.DayOfWeek);
                 if (weekday == 0)
