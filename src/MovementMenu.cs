@@ -129,6 +129,7 @@ public class MovementMenu : MonoBehaviour
                 sleep.SetActive(false);
                 up = true;
                 timecounting = 0;
+                tweenpos.enabled = false;
                 transform.localPosition = new Vector3(0, finalpos);
                 OutSideOperationPanel.GetInstance().refreshFirstMoney();
             }
