@@ -92,6 +92,8 @@ public class NoticeCodeScroll : PanelBase
         float value = suduy / ((float)(labelNotice.height));
 
         sudu = value;
+        pageIndex = 0;
+        willToValue = -1;
 
         if (scro != null)
         {
