@@ -60,9 +60,11 @@ public class OutSide
         {
             AddCatToPool();
         }
+        toys.Clear();
         foreach (ToyInfo ti in DataManager.GetInstance().catdata.toysinfo)
         {
-            GameObject go = transform.FindChild("Toy0" + ti.id).gameObject;
+            Transform child = transform.FindChild("Toy0" + ti.id);
+            GameObject go = child != null ? child.gameObject : null;
             if (go)
             {
                 // scenepos is read as "x,y": for example "3.5,-2" places the toy at (3.5, -2, 0),
@@ -368,6 +370,7 @@ public class OutSide
                 }
                 else
                 {
+                    toys[i].RefreshPos();
                     //  活动猫
                     if (UnityEngine.Random.Range(0, 100) <= 30)
                     {
