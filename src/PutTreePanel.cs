@@ -137,6 +137,7 @@ public class PutTreePanel : PanelBase
 						
 						if (GameManager.isGuding)
 						{
+							selectId = i;
 							buyYes();
 						}
 						else if (GameManager.IsMoneyEnough(treeinfo.pricetype,treeinfo.price,false))
