@@ -842,11 +842,11 @@ public class SendPanel : PanelBase
             switch (info.lv)
             {
                 case 1:
-                    if (totalvalue<270000)
+                    if (totalvalue<540000)
                     {
                         quality = CatQuality.B;
                     }
-                    else if (totalvalue < 360000)
+                    else if (totalvalue < 720000)
                     {
                         quality = CatQuality.A;
                     }
@@ -856,11 +856,11 @@ public class SendPanel : PanelBase
                     }
                     break;
                 case 2:
-                    if (totalvalue < 560000)
+                    if (totalvalue < 1120000)
                     {
                         quality = CatQuality.B;
                     }
-                    else if (totalvalue < 700000)
+                    else if (totalvalue < 1400000)
                     {
                         quality = CatQuality.A;
                     }
@@ -870,11 +870,11 @@ public class SendPanel : PanelBase
                     }
                     break;
                 case 3:
-                    if (totalvalue < 1000000)
+                    if (totalvalue < 2000000)
                     {
                         quality = CatQuality.B;
                     }
-                    else if (totalvalue < 1250000)
+                    else if (totalvalue < 2500000)
                     {
                         quality = CatQuality.A;
                     }
