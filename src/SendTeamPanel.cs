@@ -258,7 +258,7 @@ public class SendTeamPanel : PanelBase
 					}
 				}	
 				CatFriendShip friendship=DataManager.GetInstance().GetCatFriendShip(ci,cs.friendshiplevel);
-				OnePerMoeTotal+=_totalmoe;
+				OnePerMoeTotal+=Mathf.FloorToInt(_totalmoe*(1f+friendship.addpercent*0.01f));
 			}
 		}
 
