@@ -52,7 +52,7 @@ public class SoundManager
 			AudioClip ac = Resources.Load<AudioClip>("Sounds/"+name);
 			if (ac)
 			{
-				dicsound.Add(ac.name, ac);
+				dicsound.Add(name, ac);
 			}
 		}
 		AudioClip tac = null;
