@@ -34,6 +34,7 @@ public class StartMenu : MonoBehaviour {
     private float timeCounting;
     private float timeCounting2;
     public static bool hasInitGsdk = false;
+    private Coroutine closeLoadCoroutine;
     void Awake()
     {
         Resources.UnloadUnusedAssets();
@@ -78,6 +79,7 @@ public class StartMenu : MonoBehaviour {
         if (!DataManager.GetInstance().InitLocalDB(this))
         {
             StopAllCoroutines();
+            loadingPanel.SetActive(false);
             error.SetActive(true);
             isbroken = true;
             yield break;
@@ -91,6 +93,7 @@ public class StartMenu : MonoBehaviour {
         if (!DataManager.GetInstance().InitSaveData(this))
         {
             StopAllCoroutines();
+            loadingPanel.SetActive(false);
             error.SetActive(true);
             isbroken = true;
             yield break;
@@ -280,7 +283,7 @@ public class StartMenu : MonoBehaviour {
         if (!GameManager.IsInternalNetworkPlatform)
         {
             loadingPanel.SetActive(true);
-            requestFunction.GetInstance().transform.GetComponent<MonoComponent>().StartCoroutine(waitTimeCloseload());
+            closeLoadCoroutine = requestFunction.GetInstance().transform.GetComponent<MonoComponent>().StartCoroutine(waitTimeCloseload());
             requestFunction.GetInstance().GetAnnounce(ShowNotice);
         }
         FxManager.GetInstance().Init();
@@ -434,7 +437,7 @@ public class StartMenu : MonoBehaviour {
             if(this.loadingPanel != null && this.loadingPanel.activeSelf)
             {
                 this.loadingPanel.SetActive(false);
-                requestFunction.GetInstance().transform.GetComponent<MonoComponent>().StopCoroutine(waitTimeCloseload());
+                if (closeLoadCoroutine != null) requestFunction.GetInstance().transform.GetComponent<MonoComponent>().StopCoroutine(closeLoadCoroutine);
             }
             if (noticeObj == null)
             {
@@ -499,7 +502,7 @@ public class StartMenu : MonoBehaviour {
             if(this.loadingPanel != null && this.loadingPanel.activeSelf)
             {
                 this.loadingPanel.SetActive(false);
-                requestFunction.GetInstance().transform.GetComponent<MonoComponent>().StopCoroutine(waitTimeCloseload());
+                if (closeLoadCoroutine != null) requestFunction.GetInstance().transform.GetComponent<MonoComponent>().StopCoroutine(closeLoadCoroutine);
             }
         }
     }
@@ -756,7 +759,7 @@ public class StartMenu : MonoBehaviour {
             return;
         }
         if (Input.GetKeyDown(KeyCode.Return) || Input.GetKeyDown(GameManager.DPAD_CENTER)
-            || Input.GetKeyDown(KeyCode.JoystickButton0) || Input.GetKeyDown(KeyCode.JoystickButton1))
+            || Input.GetKeyDown(KeyCode.JoystickButton0))
         { //CENTER
             if (noticeObj.activeSelf)
             {
@@ -807,7 +810,7 @@ public class StartMenu : MonoBehaviour {
         }
         if (!loading.activeSelf)
         {
-            requestFunction.GetInstance().transform.GetComponent<MonoComponent>().StopCoroutine(waitTimeCloseload());
+            if (closeLoadCoroutine != null) requestFunction.GetInstance().transform.GetComponent<MonoComponent>().StopCoroutine(closeLoadCoroutine);
             starting.SetActive(false);
             loading.SetActive(true);
             StartCoroutine(LoadScene());

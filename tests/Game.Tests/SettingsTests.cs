@@ -141,11 +141,13 @@ public class SettingsTests
             Game.Key("Return");
             Assert.True(EngineLoop.QuitRequested);
         }
-        using (new Game(enter: false))
-        {
-            Game.Until(() => !Game.Active("StartMenu/loadingPanel"));
-            Game.Key("Escape");
-            Assert.True(EngineLoop.QuitRequested);
-        }
+        // on the start screen, the keyboard's and the remote's back keys quit
+        foreach (string back in new[] { "Escape", "JoystickButton1" })
+            using (new Game(enter: false))
+            {
+                Game.Until(() => !Game.Active("StartMenu/loadingPanel"));
+                Game.Key(back);
+                Assert.True(EngineLoop.QuitRequested);
+            }
     }
 }
