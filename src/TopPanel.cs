@@ -43,6 +43,7 @@ public class TopPanel : PanelBase
     private List<TopRankList> myranklist = new List<TopRankList>();
     private List<GameObject> themes = new List<GameObject>();
     private MonoComponent mono;
+    private Coroutine ruleWaitCoroutine;
 
     public TopPanel()
     {
@@ -211,8 +212,11 @@ public class TopPanel : PanelBase
             Vector3 movePos = new Vector3(mPanel.transform.localPosition.x, RuleScrollViewY + tempcr.w * 0.9f * index, mPanel.transform.localPosition.z);
             SpringPanel.Begin(mPanel.cachedGameObject, movePos, 8.0f);
             RuleScrollViewIndex = index;
-            mono.StopCoroutine(WaitForTimes(0.2f));
-            mono.StartCoroutine(WaitForTimes(0.2f));
+            if (ruleWaitCoroutine != null)
+            {
+                mono.StopCoroutine(ruleWaitCoroutine);
+            }
+            ruleWaitCoroutine = mono.StartCoroutine(WaitForTimes(0.2f));
             if (scro.value >= 1.0f)
             {
                 Rulexiabtn.SetActive(false);
@@ -341,7 +345,7 @@ public class TopPanel : PanelBase
             if (i >= DataManager.GetInstance().catdata.rankrewards.Count)
             {
                 item.SetActive(false);
-                break;
+                continue;
             }
             else
             {
