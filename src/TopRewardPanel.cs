@@ -176,6 +176,7 @@ public class TopRewardPanel : PanelBase
         AwardBtn_3.transform.FindChild("Sprite_1").gameObject.SetActive(false);
         AwardBtn_3.transform.FindChild("Sprite_2").gameObject.SetActive(false);
         AwardBtn_3.transform.FindChild("Sprite_3").gameObject.SetActive(false);
+        AwardBtn_3.transform.FindChild("Sprite_4").gameObject.SetActive(false);
         if (DataManager.GetInstance().catsavedata.account.FightTakeReward03 == 1) {
             AwardBtn_3.transform.FindChild("Sprite_4").gameObject.SetActive(true);
         }
