@@ -192,6 +192,13 @@ public class ToyPanel : PanelBase
                 qualitys[i].MakePixelPerfect();
                 qualitys[i].transform.localScale = Vector3.one * 0.8f;
 			}
+            for (int i = toy.showcats.Count; i < cats.Length; i++)
+            {
+                dis[i].spriteName = "zuowei_3";
+                dis[i].transform.localPosition = Vector3.zero;
+                dis[i].MakePixelPerfect();
+                qualitys[i].enabled = false;
+            }
         }
     }
 
