@@ -482,6 +482,7 @@ public class UIControl : PanelBase {
 				afterEnabledBtnClickTime = 0.1f;
 				ChangePanelUITV (NowShowPanelUITV, controlui);
 			} else {//返回来源panel 截断操作
+				NowShowControlUITV.enabled = true;
 			
 			}
 		} else {
@@ -489,6 +490,7 @@ public class UIControl : PanelBase {
 				afterEnabledBtnClickTime = 0.1f;
 				ChangePanelUITV (NowShowPanelUITV, controlui);
 			} else {//不属于panel类型 截断操作
+				NowShowControlUITV.enabled = true;
 			
 			}
 		}
