@@ -100,7 +100,7 @@ public class VIPData
         {
             return 0;
         }
-        VIPInfo info = DataManager.GetInstance().GetVipInfo(l);
+        VIPInfo info = DataManager.GetInstance().GetVipInfo(l - 1);
         return info.fisherup;
     }
     public int GetFarmerUp(int l)
@@ -109,7 +109,7 @@ public class VIPData
         {
             return 0;
         }
-        VIPInfo info = DataManager.GetInstance().GetVipInfo(l);
+        VIPInfo info = DataManager.GetInstance().GetVipInfo(l - 1);
         return info.farmerup;
     }
     public int GetResetClean(int l)
@@ -118,7 +118,7 @@ public class VIPData
         {
             return 0;
         }
-        VIPInfo info = DataManager.GetInstance().GetVipInfo(l);
+        VIPInfo info = DataManager.GetInstance().GetVipInfo(l - 1);
         return info.resetclean;
     }
     public int GetEggMax(int l)
@@ -131,7 +131,7 @@ public class VIPData
         {
             return 0;
         }
-        VIPInfo info = DataManager.GetInstance().GetVipInfo(l);
+        VIPInfo info = DataManager.GetInstance().GetVipInfo(l - 1);
         return info.resetmystery;
     }
     //当前
