@@ -52,7 +52,7 @@ public class VIPGiftItem  {
 		suo.gameObject.SetActive (false);
 		for (int i=0;i<reward.Length;i++) {
 			if(i>2)
-				return;
+				break;
 			GameObject arrow = transform.FindChild("jianglicon"+(i+1)+"/arrow").gameObject;
 			arrow.SetActive(false);
 			propname[j].text = GameManager.GetRewardTypeName((RewardType)(int.Parse (reward[i])),int.Parse(reward1[i]));
@@ -177,6 +177,14 @@ public class VIPGiftItem  {
 						r.type = RewardType.CAT;
 						list.Add(r);
 							}
+					else{
+						CatInfo c = DataManager.GetInstance().GetCat(int.Parse(reward1[i]));
+						rewardInfo r = new rewardInfo();
+						r.count = GameManager.getreturnGoldFishByQuality(c.quality);
+						r.targetid = 0;
+						r.type = RewardType.GOLDFISH;
+						list.Add(r);
+					}
 						}
 			else{
 			rewardInfo r = new rewardInfo();

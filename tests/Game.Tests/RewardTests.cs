@@ -217,6 +217,17 @@ public class RewardTests
             Assert.Equal(gold, Game.Account.goldfish);
             Assert.Equal(6, Game.Data_.GetCountNut(14));
             Assert.Equal("1", Game.Data_.GetVIPGiftBuy().Split(',')[0]);
+
+            // VIP 5's pack gives cat #30; at its top level the cat comes as goldfish instead
+            Game.Data_.SetTotalMoneyCount(192);
+            Game.Data_.SetVIPLevel();
+            Game.Data_.GetCatSave(30).lv = GameManager.catmaxlevel;
+            ActivityPanel.GetInstance().RefVipGift();
+            Game.Data_.AddGoldFish(50);
+            gold = Game.Account.goldfish;
+            Game.Click(Acts + "Contents/content2/Scroll View/UIGrid/item5/btn");
+            Game.Click("UI/NoticePanel/Notice04/YesBtn");
+            Assert.Equal(gold + GameManager.getreturnGoldFishByQuality(Game.Data_.GetCat(30).quality), Game.Account.goldfish);
         }
     }
 
