@@ -306,7 +306,7 @@ public class VipPrivilegePanel : PanelBase
             {
                 if (k < rewardtypes.Length && k < 4)
                 {
-                    if (drawRewardIcon(rewardbefor[k], int.Parse(rewardtypes[k]),
+                    if (drawRewardIcon(rewardbefor[k], int.Parse(rewardtypes[i]),
                         int.Parse(rewardtargets[i]), int.Parse(rewardcounts[i])))
                     {
                         rewardbefor[k].SetActive(true);
@@ -370,7 +370,7 @@ public class VipPrivilegePanel : PanelBase
             {
                 if (k < rewardtypes2.Length && k < 4)
                 {
-                    if (drawRewardIcon(rewardafter[k], int.Parse(rewardtypes2[k]),
+                    if (drawRewardIcon(rewardafter[k], int.Parse(rewardtypes2[i]),
                         int.Parse(rewardtargets2[i]), int.Parse(rewardcounts2[i])))
                     {
                         rewardafter[k].SetActive(true);
