@@ -24,7 +24,7 @@ public class WriteDebugLog
         {
             if (androidPath == string.Empty)
             {
-                string[] pathlog = { "/storage/sdcard0/ ", "/mnt/sdcard/", "/mnt/sdcard2/", "/mnt/sdcard_ext/" };
+                string[] pathlog = { "/storage/sdcard0/", "/mnt/sdcard/", "/mnt/sdcard2/", "/mnt/sdcard_ext/" };
                 for(int i = 0; i < pathlog.Length; i++)
                 {
                     if (Directory.Exists(pathlog[i]) == false)
