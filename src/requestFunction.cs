@@ -253,6 +253,7 @@ public class requestFunction : PanelBase
     IEnumerator exchange(int my,int other)
     {
 		loadingPanel.startLoading.Clear ();
+		loadingPanel.phpError.Clear ();
 		TopPanel.GetInstance ().isGetRefreshData = true;
 		RequestForPHP.GetInstance().exchangeRank(my, other);
 		while(loadingPanel.startLoading.Count > 0)
@@ -265,6 +266,13 @@ public class requestFunction : PanelBase
 		
 		while (loadingPanel.startLoading.Count > 0) {
 			yield return new WaitForFixedUpdate ();
+		}
+		if(loadingPanel.phpError.Count >0)
+		{
+			loadingPanel.phpError.Clear ();
+			TopPanel.GetInstance ().isGetRefreshData = false;
+			NoticePanel.GetInstance ().Notice01 ("网络连接失败");
+			yield break;
 		}
 
 		//加载右边
@@ -443,6 +451,7 @@ public class requestFunction : PanelBase
 		ActivityPanel.GetInstance().RefreshActivityInfo();
 		ActivityPanel.GetInstance().RefreshActCount();
 		if (GetActivityCallBack != null) {
+			UIControl.GetInstance().ClosePanelUITV(loadingPanel.GetInstance().transform.gameObject);
 			GetActivityCallBack(null);
 			GetActivityCallBack = null;
 		}else{
