@@ -42,7 +42,7 @@ public class rulePanel : PanelBase
 
         }
 
-        if (scrollbar.transform.FindChild("Sprite_s"))
+        if (scrollbar != null && scrollbar.transform.FindChild("Sprite_s"))
         {
             scro = scrollbar.transform.FindChild("Sprite_s").GetComponent<UIScrollBar>();
         }
@@ -85,6 +85,7 @@ public class rulePanel : PanelBase
         {
             willToValue = -1;
             scro.value = 0;
+            scrollViewIndex = 0;
         }
         else
         {
