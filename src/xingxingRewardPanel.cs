@@ -321,11 +321,12 @@ public class xingxingRewardPanel : PanelBase
                         new float[]{-170,0,170 }};
         // Reward slots are re-spaced by count. One sits at x 0, two at -85 and 85, and three at
         // -170, 0 and 170. Each slot keeps its y.
-        if (r.Count > 0)
+        int shown = Mathf.Min(r.Count, pos.Length, itemList.Count);
+        if (shown > 0)
         {
-            for (int i = 0; i < r.Count; i++)
+            for (int i = 0; i < shown; i++)
             {
-                itemList[i].transform.localPosition = new Vector2(pos[r.Count - 1][i], itemList[i].transform.localPosition.y);
+                itemList[i].transform.localPosition = new Vector2(pos[shown - 1][i], itemList[i].transform.localPosition.y);
             }
         }
     }
