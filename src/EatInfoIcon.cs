@@ -373,9 +373,9 @@ public class EatInfoIcon
 		{
 			SoundManager.GetInstance().PlaySound(ci.soundname);
 		}
-		CatSave cssaaa	=	DataManager.GetInstance().GetCatSave(EatInfoPanel.GetInstance().catsave.id);
+		CatSave catsave	=	DataManager.GetInstance().GetCatSave(EatInfoPanel.GetInstance().catsave.id);
 
-		int	currentFever1	=	cssaaa.lv;	
+		int	currentFever1	=	catsave.lv;	
 
  
 
@@ -389,11 +389,11 @@ public class EatInfoIcon
 			lvupeffect.transform.localPosition	=	new Vector3(0,1,0);
 			lvupeffect.transform.localScale	=	new Vector3(0.01f,0.01f,0.01f);
 		}
-		CatInfo	cicicc	=	DataManager.GetInstance().GetCat(EatInfoPanel.GetInstance().catsave.id);
-		CatSave	cscs	=	EatInfoPanel.GetInstance().catsave;
-		EatInfoPanel.GetInstance().RefreshCatDetai(cicicc,cscs);
+		CatInfo	catinfo	=	DataManager.GetInstance().GetCat(EatInfoPanel.GetInstance().catsave.id);
+		CatSave	cs	=	EatInfoPanel.GetInstance().catsave;
+		EatInfoPanel.GetInstance().RefreshCatDetai(catinfo,cs);
 
-		EatInfoPanel.GetInstance().menglizhi.text	=	DataManager.GetInstance().getCatMoeTotal(cscs)	+	string.Empty;
+		EatInfoPanel.GetInstance().menglizhi.text	=	DataManager.GetInstance().getCatMoeTotal(cs)	+	string.Empty;
 	}
  
 	void	get(int[] indexArr,int[] randomArr,int	count)
