@@ -36,7 +36,7 @@ public class BuyToyPanel : PanelBase
 			t.GetComponent<TVBtn>().tvonchoose = Select;
 		}
 	}
-	public void ResetToy (bool rape) {
+	public void ResetToy (bool force) {
 		if (transform == null)
 						return;
 		if (!hasInit)
@@ -47,7 +47,7 @@ public class BuyToyPanel : PanelBase
 				}
 		gameObject.SetActive (true);
 		currentToy = new List<ToyInfo>();
-		if (DataManager.GetInstance().catsavedata.account.randomToys.Count == 0 || rape ) {
+		if (DataManager.GetInstance().catsavedata.account.randomToys.Count == 0 || force ) {
 			currentToy = DataManager.GetInstance().RandomToys ();
 			DataManager.GetInstance().SetRandomToy (currentToy);
 				} else {

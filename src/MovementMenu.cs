@@ -112,15 +112,15 @@ public class MovementMenu : MonoBehaviour
     }
 
     /// <summary>
-    /// When rape is true, the menu snaps to finalpos without a tween, even if it is already up.
+    /// When force is true, the menu snaps to finalpos without a tween, even if it is already up.
     /// Otherwise it tweens only when down, or when reset forces a start from -180.
     /// </summary>
-    public void Up(bool reset = false, bool rape = false)
+    public void Up(bool reset = false, bool force = false)
     {
         OutSideOperationPanel.GetInstance().BtnShow(true);
         HouseOperationPanel.GetInstance().BtnShow(true);
 
-        if (rape)
+        if (force)
         {
             if (cat != null)
             {

@@ -232,11 +232,11 @@ public class OutSide
         }
         OutSideOperationPanel.GetInstance().SetRedPointChooseCat();
     }
-    public void RefreshCat(bool rape)
+    public void RefreshCat(bool force)
     {
         // Runs when 900 seconds have passed since the last refresh and GameManager.isGuding is
         // false; a true argument skips both checks.
-        if ((Time.time - lastrefreshcattime > 900f && !GameManager.isGuding) || rape)
+        if ((Time.time - lastrefreshcattime > 900f && !GameManager.isGuding) || force)
         {
             selfposList.Clear();
             // Range(0, 100) yields 0 to 99, so rain starts on values 0 through 10, 11 rolls in

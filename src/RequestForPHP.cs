@@ -1459,7 +1459,7 @@ public class RequestForPHP
     public bool isRobot;
     public Dictionary<int, List<CatSave>> TopRobotData = new Dictionary<int, List<CatSave>>();
     public Dictionary<int, string> TopRobotName = new Dictionary<int, string>();
-    public System.Collections.IEnumerator aromaccoo()
+    public System.Collections.IEnumerator uploadRobot()
     {
         index += 1;
         WriteDebugLog.debuglog("index = " + index);

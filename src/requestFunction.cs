@@ -288,7 +288,7 @@ public class requestFunction : PanelBase
 
 	public void creatRobot()
 	{
-		transform.GetComponent<MonoComponent>().StartCoroutine(RequestForPHP.GetInstance().aromaccoo());
+		transform.GetComponent<MonoComponent>().StartCoroutine(RequestForPHP.GetInstance().uploadRobot());
 	}
 
 
