@@ -362,9 +362,9 @@ public class EatInfoIcon
 
 		skelanim.state.SetAnimation(0,"eat2",false);
 		
-		Transform	class01	=	EatInfoPanel.GetInstance().catpos.GetChild(0).gameObject.transform;
+		Transform	cat	=	EatInfoPanel.GetInstance().catpos.GetChild(0);
 		
-		SkeletonAnimation	skelanim2	=	class01.FindChild("Skeleton").GetComponent<SkeletonAnimation>();
+		SkeletonAnimation	skelanim2	=	cat.FindChild("Skeleton").GetComponent<SkeletonAnimation>();
 		
 		skelanim2.state.SetAnimation(0,"action06",false);
 		CatInfo ci	=	DataManager.GetInstance().GetCat(EatInfoPanel.GetInstance().catsave.id);

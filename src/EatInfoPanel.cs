@@ -220,12 +220,12 @@ public class EatInfoPanel : PanelBase
 		{
 			OutSide.GetInstance().pool.Despawn(catpos.transform.GetChild(0));
 		}
-		GameObject class01test	=	OutSide.GetInstance().pool.Spawn("Cat0"+cs.id).gameObject;
-		class01test.transform.parent	=	catpos;
-		class01test.transform.localPosition	=	Vector3.zero;
-		class01test.transform.localScale	=	new Vector3(1,1,1);
-		class01test.transform.FindChild("Skeleton").GetComponent<MeshRenderer>().sortingOrder	=	7;
-		class01test.transform.FindChild("Skeleton").GetComponent<SkeletonAnimation>().state.SetAnimation(0,ci.tujiananim,true);
+		GameObject catobj	=	OutSide.GetInstance().pool.Spawn("Cat0"+cs.id).gameObject;
+		catobj.transform.parent	=	catpos;
+		catobj.transform.localPosition	=	Vector3.zero;
+		catobj.transform.localScale	=	new Vector3(1,1,1);
+		catobj.transform.FindChild("Skeleton").GetComponent<MeshRenderer>().sortingOrder	=	7;
+		catobj.transform.FindChild("Skeleton").GetComponent<SkeletonAnimation>().state.SetAnimation(0,ci.tujiananim,true);
 	}
 	public void ClearUIList()
 	{
