@@ -86,11 +86,11 @@ public class House
 
 	public void RandomSay()
 	{
-		int num = this.RandomCat();
-		HouseCat houstCAt = HouseChooseCatPanel.GetInstance().GetHoustCAt(num);
+		int catid = this.RandomCat();
+		HouseCat houstCAt = HouseChooseCatPanel.GetInstance().GetHoustCAt(catid);
 		if (!houstCAt.t.activeSelf && houstCAt.hasfeed)
 		{
-			CatInfo cat = DataManager.GetInstance().GetCat(num);
+			CatInfo cat = DataManager.GetInstance().GetCat(catid);
 			string texts = cat.housetalk[UnityEngine.Random.Range(0, cat.housetalk.Count)];
 			if (houstCAt.transform.localPosition.x < -5f)
 			{
@@ -119,27 +119,27 @@ public class House
 					DataManager.GetInstance().SetHouseGiftTime(0);
 					if (UnityEngine.Random.Range(0, 100) < this.songdaoju)
 					{
-						int num = this.RandomCat();
-						if (num != 0)
+						int catid = this.RandomCat();
+						if (catid != 0)
 						{
-							CatInfo cat = DataManager.GetInstance().GetCat(num);
-							CatGiftInfo cat2 = new CatGiftInfo();
+							CatInfo cat = DataManager.GetInstance().GetCat(catid);
+							CatGiftInfo gift = new CatGiftInfo();
 							switch (cat.quality)
 							{
 							case CatQuality.C:
-								cat2 = DataManager.GetInstance().catdata.qualityzero[UnityEngine.Random.Range(0, DataManager.GetInstance().catdata.qualityzero.Count)];
+								gift = DataManager.GetInstance().catdata.qualityzero[UnityEngine.Random.Range(0, DataManager.GetInstance().catdata.qualityzero.Count)];
 								break;
 							case CatQuality.B:
-								cat2 = DataManager.GetInstance().catdata.qualityone[UnityEngine.Random.Range(0, DataManager.GetInstance().catdata.qualityone.Count)];
+								gift = DataManager.GetInstance().catdata.qualityone[UnityEngine.Random.Range(0, DataManager.GetInstance().catdata.qualityone.Count)];
 								break;
 							case CatQuality.A:
-								cat2 = DataManager.GetInstance().catdata.qualitytwo[UnityEngine.Random.Range(0, DataManager.GetInstance().catdata.qualitytwo.Count)];
+								gift = DataManager.GetInstance().catdata.qualitytwo[UnityEngine.Random.Range(0, DataManager.GetInstance().catdata.qualitytwo.Count)];
 								break;
 							case CatQuality.S:
-								cat2 = DataManager.GetInstance().catdata.qualitythree[UnityEngine.Random.Range(0, DataManager.GetInstance().catdata.qualitythree.Count)];
+								gift = DataManager.GetInstance().catdata.qualitythree[UnityEngine.Random.Range(0, DataManager.GetInstance().catdata.qualitythree.Count)];
 								break;
 							case CatQuality.SS:
-								cat2 = DataManager.GetInstance().catdata.qualityfour[UnityEngine.Random.Range(0, DataManager.GetInstance().catdata.qualityfour.Count)];
+								gift = DataManager.GetInstance().catdata.qualityfour[UnityEngine.Random.Range(0, DataManager.GetInstance().catdata.qualityfour.Count)];
 								break;
 							}
 							bool istwo = false;
@@ -147,7 +147,7 @@ public class House
 							{
 								istwo = true;
 							}
-							this.Songli(num, cat2, istwo);
+							this.Songli(catid, gift, istwo);
 							DataManager.GetInstance().SetHouseGiftTime(30);
 						}
 					}
@@ -251,12 +251,12 @@ public class House
 		}
 		if (PutCatPanel.GetInstance().catobj.Count > 0)
 		{
-			for (int num = 0; num < PutCatPanel.GetInstance().catobj.Count; num++)
+			for (int i = 0; i < PutCatPanel.GetInstance().catobj.Count; i++)
 			{
-				int randomByCatinfo = GameManager.GetRandomByCatinfo(PutCatPanel.GetInstance().catobj[num].getCatInfo());
-				if (UnityEngine.Random.Range(1, 101) <= randomByCatinfo)
+				int chance = GameManager.GetRandomByCatinfo(PutCatPanel.GetInstance().catobj[i].getCatInfo());
+				if (UnityEngine.Random.Range(1, 101) <= chance)
 				{
-					PutCatPanel.GetInstance().catobj[num].RefNeed((CatNeedType)UnityEngine.Random.Range(1, 4));
+					PutCatPanel.GetInstance().catobj[i].RefNeed((CatNeedType)UnityEngine.Random.Range(1, 4));
 				}
 			}
 		}
@@ -265,12 +265,12 @@ public class House
 		case 1:
 			if (House.GetInstance().scene1cat.Count > 0)
 			{
-				for (int num2 = 0; num2 < House.GetInstance().scene1cat.Count; num2++)
+				for (int i = 0; i < House.GetInstance().scene1cat.Count; i++)
 				{
-					int randomByCatinfo2 = GameManager.GetRandomByCatinfo(this.scene1cat[num2].getCatInfo());
-					if (UnityEngine.Random.Range(1, 101) <= randomByCatinfo2)
+					int chance = GameManager.GetRandomByCatinfo(this.scene1cat[i].getCatInfo());
+					if (UnityEngine.Random.Range(1, 101) <= chance)
 					{
-						House.GetInstance().scene1cat[num2].RefNeed((CatNeedType)UnityEngine.Random.Range(1, 4));
+						House.GetInstance().scene1cat[i].RefNeed((CatNeedType)UnityEngine.Random.Range(1, 4));
 					}
 				}
 			}
@@ -278,12 +278,12 @@ public class House
 		case 2:
 			if (House.GetInstance().scene2cat.Count > 0)
 			{
-				for (int num3 = 0; num3 < House.GetInstance().scene2cat.Count; num3++)
+				for (int i = 0; i < House.GetInstance().scene2cat.Count; i++)
 				{
-					int randomByCatinfo3 = GameManager.GetRandomByCatinfo(this.scene2cat[num3].getCatInfo());
-					if (UnityEngine.Random.Range(1, 101) <= randomByCatinfo3)
+					int chance = GameManager.GetRandomByCatinfo(this.scene2cat[i].getCatInfo());
+					if (UnityEngine.Random.Range(1, 101) <= chance)
 					{
-						House.GetInstance().scene2cat[num3].RefNeed((CatNeedType)UnityEngine.Random.Range(1, 4));
+						House.GetInstance().scene2cat[i].RefNeed((CatNeedType)UnityEngine.Random.Range(1, 4));
 					}
 				}
 			}
@@ -291,12 +291,12 @@ public class House
 		case 3:
 			if (House.GetInstance().scene3cat.Count > 0)
 			{
-				for (int num4 = 0; num4 < House.GetInstance().scene3cat.Count; num4++)
+				for (int i = 0; i < House.GetInstance().scene3cat.Count; i++)
 				{
-					int randomByCatinfo4 = GameManager.GetRandomByCatinfo(this.scene3cat[num4].getCatInfo());
-					if (UnityEngine.Random.Range(1, 101) <= randomByCatinfo4)
+					int chance = GameManager.GetRandomByCatinfo(this.scene3cat[i].getCatInfo());
+					if (UnityEngine.Random.Range(1, 101) <= chance)
 					{
-						House.GetInstance().scene3cat[num4].RefNeed((CatNeedType)UnityEngine.Random.Range(1, 4));
+						House.GetInstance().scene3cat[i].RefNeed((CatNeedType)UnityEngine.Random.Range(1, 4));
 					}
 				}
 			}
@@ -304,12 +304,12 @@ public class House
 		case 4:
 			if (House.GetInstance().scene4cat.Count > 0)
 			{
-				for (int num5 = 0; num5 < House.GetInstance().scene4cat.Count; num5++)
+				for (int i = 0; i < House.GetInstance().scene4cat.Count; i++)
 				{
-					int randomByCatinfo5 = GameManager.GetRandomByCatinfo(this.scene4cat[num5].getCatInfo());
-					if (UnityEngine.Random.Range(1, 101) <= randomByCatinfo5)
+					int chance = GameManager.GetRandomByCatinfo(this.scene4cat[i].getCatInfo());
+					if (UnityEngine.Random.Range(1, 101) <= chance)
 					{
-						House.GetInstance().scene4cat[num5].RefNeed((CatNeedType)UnityEngine.Random.Range(1, 4));
+						House.GetInstance().scene4cat[i].RefNeed((CatNeedType)UnityEngine.Random.Range(1, 4));
 					}
 				}
 			}
@@ -559,13 +559,13 @@ public class House
 	{
 		for (int i = 0; i < this.furnitures.Count; i++)
 		{
-			float[] array = new float[2];
+			float[] pos = new float[2];
 			string scenePosStr = DataManager.GetInstance().GetFurnitureScenePosStr(i + 1, DataManager.GetInstance().GetIndoorScene());
-			string[] array2 = scenePosStr.Split(',');
-			array[0] = float.Parse(array2[0], CultureInfo.InvariantCulture);
-			array[1] = float.Parse(array2[1], CultureInfo.InvariantCulture);
+			string[] xy = scenePosStr.Split(',');
+			pos[0] = float.Parse(xy[0], CultureInfo.InvariantCulture);
+			pos[1] = float.Parse(xy[1], CultureInfo.InvariantCulture);
 			Vector3 localPosition = Vector3.zero;
-			localPosition = new Vector3(array[0], array[1]);
+			localPosition = new Vector3(pos[0], pos[1]);
 			this.furnitures[i].transform.position = localPosition;
 		}
 		this.havefurns.Clear();
@@ -588,9 +588,9 @@ public class House
 		this.songdaoju = 15;
 		this.issonglitwo = 0;
 		this.hangandu = 15;
-		foreach (int item2 in this.furnid)
+		foreach (int fid in this.furnid)
 		{
-			FurnitureInfo furniture = DataManager.GetInstance().GetFurniture(item2);
+			FurnitureInfo furniture = DataManager.GetInstance().GetFurniture(fid);
 			this.hangandu += furniture.addCatFavorProbability;
 			this.issonglitwo += furniture.addCatFindDoubleItemProbability;
 			this.songdaoju += furniture.addCatFindItemProbability;
@@ -634,31 +634,31 @@ public class House
 
 	public int FunCount()
 	{
-		int num = 0;
+		int count = 0;
 		for (int i = 0; i < DataManager.GetInstance().catsavedata.furnituresave.Count; i++)
 		{
 			if (DataManager.GetInstance().catsavedata.furnituresave[i].lv > 0)
 			{
-				num++;
+				count++;
 			}
 		}
-		return num;
+		return count;
 	}
 
 	public void RefreshHouseCat(CatSave cs, bool b)
 	{
 		if (cs.putinscene)
 		{
-			Transform transform = OutSide.GetInstance().pool.Spawn("Cat0" + cs.id);
-			transform.gameObject.SetActive(true);
-			transform.parent = this.transform;
-			transform.localScale = Vector3.one;
+			Transform cattrans = OutSide.GetInstance().pool.Spawn("Cat0" + cs.id);
+			cattrans.gameObject.SetActive(true);
+			cattrans.parent = this.transform;
+			cattrans.localScale = Vector3.one;
 			if (b)
 			{
 				DataManager.GetInstance().SetHouseTime();
 			}
 			HouseCat houseCat = new HouseCat();
-			houseCat.transform = transform;
+			houseCat.transform = cattrans;
 			houseCat.id = cs.id;
 			houseCat.Init();
 			houseCat.SetSortingOrder(1);
@@ -688,24 +688,24 @@ public class House
 						switch (DataManager.GetInstance().catsavedata.account.indoorscene)
 						{
 						case 1:
-							transform.transform.position = frun.transform.FindChild("catpos").transform.position;
+							cattrans.transform.position = frun.transform.FindChild("catpos").transform.position;
 							break;
 						case 2:
-							transform.transform.position = frun.transform.FindChild("catpos2").transform.position;
+							cattrans.transform.position = frun.transform.FindChild("catpos2").transform.position;
 							break;
 						case 3:
-							transform.transform.position = frun.transform.FindChild("catpos3").transform.position;
+							cattrans.transform.position = frun.transform.FindChild("catpos3").transform.position;
 							break;
 						case 4:
-							transform.transform.position = frun.transform.FindChild("catpos4").transform.position;
+							cattrans.transform.position = frun.transform.FindChild("catpos4").transform.position;
 							break;
 						}
-						transform.parent = this.transform;
+						cattrans.parent = this.transform;
 						List<string> anims = DataManager.GetInstance().GetFurniture(frun.id).anims;
 						if (anims.Count > 0)
 						{
-							string text = anims[UnityEngine.Random.Range(0, anims.Count)];
-							houseCat.SetAnimation(text, true);
+							string anim = anims[UnityEngine.Random.Range(0, anims.Count)];
+							houseCat.SetAnimation(anim, true);
 						}
 						houseCat.isteshucat = false;
 						PutCatPanel.GetInstance().catobj.Add(houseCat);
@@ -714,7 +714,7 @@ public class House
 					nowlise.Remove(frun);
 				}
 			}
-			bool flag = false;
+			bool placed = false;
 			CatInfo cat = DataManager.GetInstance().GetCat(cs.id);
 			if (cat.mustfurnitures.Count > 0)
 			{
@@ -725,189 +725,189 @@ public class House
 				});
 				while (mustfurn.Count > 0)
 				{
-					int index2 = UnityEngine.Random.Range(0, mustfurn.Count);
-					int num = mustfurn[index2];
-					if (num != 0)
+					int index = UnityEngine.Random.Range(0, mustfurn.Count);
+					int fid = mustfurn[index];
+					if (fid != 0)
 					{
-						if (this.IsHasFrun(num) || !this.IsFurn(num))
+						if (this.IsHasFrun(fid) || !this.IsFurn(fid))
 						{
-							mustfurn.Remove(num);
+							mustfurn.Remove(fid);
 							continue;
 						}
 						List<Vector3> vecs = new List<Vector3>();
-						Debug.Log("h" + num);
+						Debug.Log("h" + fid);
 						cat.selfposHouseDic.TryGetValue(DataManager.GetInstance().catsavedata.account.indoorscene, out vecs);
-						Vector3 vector = vecs[cat.mustfurnitures.IndexOf(num)];
-						bool flag2 = true;
+						Vector3 pos = vecs[cat.mustfurnitures.IndexOf(fid)];
+						bool free = true;
 						foreach (Vector3 item in this.hasVec)
 						{
-							if (Vector3.Distance(item, vector) <= 1f)
+							if (Vector3.Distance(item, pos) <= 1f)
 							{
-								flag2 = false;
+								free = false;
 								break;
 							}
 						}
-						if (!this.hasVec.Contains(vector) && flag2)
+						if (!this.hasVec.Contains(pos) && free)
 						{
-							flag = true;
-							this.hasVec.Add(vector);
+							placed = true;
+							this.hasVec.Add(pos);
 							Furniture furniture = new Furniture();
 							foreach (Furniture havefurn in this.havefurns)
 							{
-								if (havefurn.id == num)
+								if (havefurn.id == fid)
 								{
 									furniture = havefurn;
-									furniture.id = num;
+									furniture.id = fid;
 									furniture.catid = cs.id;
 									furniture.transform = havefurn.transform;
 									break;
 								}
 							}
 							PutCatPanel.GetInstance().hascat.Add(furniture);
-							foreach (Furniture havefurn2 in this.havefurns)
+							foreach (Furniture havefurn in this.havefurns)
 							{
-								if (havefurn2.id == num)
+								if (havefurn.id == fid)
 								{
-									this.havefurns.Remove(havefurn2);
+									this.havefurns.Remove(havefurn);
 									break;
 								}
 							}
-							transform.transform.position = vector;
-							transform.parent = this.transform;
+							cattrans.transform.position = pos;
+							cattrans.parent = this.transform;
 							if (cat.furnituresAnim.Count > 0)
 							{
-								string text2 = cat.furnituresAnim[UnityEngine.Random.Range(0, cat.furnituresAnim.Count)];
-								houseCat.SetAnimation(text2, true);
+								string anim = cat.furnituresAnim[UnityEngine.Random.Range(0, cat.furnituresAnim.Count)];
+								houseCat.SetAnimation(anim, true);
 							}
-							flag = true;
+							placed = true;
 							houseCat.isteshucat = true;
-							transform.gameObject.SetActive(true);
+							cattrans.gameObject.SetActive(true);
 							PutCatPanel.GetInstance().catobj.Add(houseCat);
 						}
 						else
 						{
-							flag = false;
+							placed = false;
 						}
 						break;
 					}
-					List<Vector3> vecs2 = new List<Vector3>();
-					Debug.Log("h" + num);
-					cat.selfposHouseDic.TryGetValue(DataManager.GetInstance().catsavedata.account.indoorscene, out vecs2);
-					Vector3 vector2 = vecs2[cat.mustfurnitures.IndexOf(num)];
-					bool flag3 = true;
-					foreach (Vector3 item2 in this.hasVec)
+					List<Vector3> selfvecs = new List<Vector3>();
+					Debug.Log("h" + fid);
+					cat.selfposHouseDic.TryGetValue(DataManager.GetInstance().catsavedata.account.indoorscene, out selfvecs);
+					Vector3 selfpos = selfvecs[cat.mustfurnitures.IndexOf(fid)];
+					bool selffree = true;
+					foreach (Vector3 vec in this.hasVec)
 					{
-						if (Vector3.Distance(item2, vector2) <= 1f)
+						if (Vector3.Distance(vec, selfpos) <= 1f)
 						{
-							flag3 = false;
+							selffree = false;
 							break;
 						}
 					}
-					if (!this.hasVec.Contains(vector2) && flag3)
+					if (!this.hasVec.Contains(selfpos) && selffree)
 					{
-						flag = true;
-						this.hasVec.Add(vector2);
-						transform.transform.position = vector2;
-						transform.parent = this.transform;
+						placed = true;
+						this.hasVec.Add(selfpos);
+						cattrans.transform.position = selfpos;
+						cattrans.parent = this.transform;
 						if (cat.furnituresAnim.Count > 0)
 						{
-							string text3 = cat.furnituresAnim[UnityEngine.Random.Range(0, cat.furnituresAnim.Count)];
-							houseCat.SetAnimation(text3, true);
+							string anim = cat.furnituresAnim[UnityEngine.Random.Range(0, cat.furnituresAnim.Count)];
+							houseCat.SetAnimation(anim, true);
 						}
-						flag = true;
-						transform.gameObject.SetActive(true);
+						placed = true;
+						cattrans.gameObject.SetActive(true);
 						houseCat.isteshucat = true;
-						houseCat.vect = vector2;
+						houseCat.vect = selfpos;
 						PutCatPanel.GetInstance().catobj.Add(houseCat);
 					}
 					else
 					{
-						flag = false;
+						placed = false;
 					}
 					break;
 				}
 			}
-			if (!flag && nowlise.Count == 0)
+			if (!placed && nowlise.Count == 0)
 			{
 				switch (DataManager.GetInstance().catsavedata.account.indoorscene)
 				{
 				case 1:
 				{
-					int index3 = UnityEngine.Random.Range(0, House.GetInstance().scenepos1.Count);
+					int index = UnityEngine.Random.Range(0, House.GetInstance().scenepos1.Count);
 					Debug.Log("scenepos1" + House.GetInstance().scenepos1.Count);
-					Debug.Log(index3 + "  suiji zhi ");
-					transform.transform.position = House.GetInstance().scenepos1[index3].position;
-					transform.parent = this.transform;
-					Transform transform2 = House.GetInstance().scenepos1[index3];
-					Debug.Log("家具没找到场景坐标编号" + transform2.name);
-					Furniture furniture3 = new Furniture();
-					furniture3.id = 0;
-					furniture3.catid = cs.id;
-					furniture3.transform = House.GetInstance().scenepos1[index3];
-					House.GetInstance().scenepos1.Remove(transform2);
-					House.GetInstance().scenehaspos1.Add(furniture3);
+					Debug.Log(index + "  suiji zhi ");
+					cattrans.transform.position = House.GetInstance().scenepos1[index].position;
+					cattrans.parent = this.transform;
+					Transform spot = House.GetInstance().scenepos1[index];
+					Debug.Log("家具没找到场景坐标编号" + spot.name);
+					Furniture furniture = new Furniture();
+					furniture.id = 0;
+					furniture.catid = cs.id;
+					furniture.transform = House.GetInstance().scenepos1[index];
+					House.GetInstance().scenepos1.Remove(spot);
+					House.GetInstance().scenehaspos1.Add(furniture);
 					House.GetInstance().scene1cat.Add(houseCat);
 					break;
 				}
 				case 2:
 				{
-					int index4 = UnityEngine.Random.Range(0, House.GetInstance().scenepos2.Count);
+					int index = UnityEngine.Random.Range(0, House.GetInstance().scenepos2.Count);
 					Debug.Log("scenepos2" + House.GetInstance().scenepos2.Count);
-					Debug.Log(index4 + "  suiji zhi ");
-					transform.transform.position = House.GetInstance().scenepos2[index4].position;
-					transform.parent = this.transform;
-					Transform transform3 = House.GetInstance().scenepos2[index4];
-					Debug.Log("家具没找到场景坐标编号" + transform3.name);
-					Furniture furniture4 = new Furniture();
-					furniture4.id = 0;
-					furniture4.catid = cs.id;
-					furniture4.transform = House.GetInstance().scenepos2[index4];
-					House.GetInstance().scenepos2.Remove(transform3);
-					House.GetInstance().scenehaspos2.Add(furniture4);
+					Debug.Log(index + "  suiji zhi ");
+					cattrans.transform.position = House.GetInstance().scenepos2[index].position;
+					cattrans.parent = this.transform;
+					Transform spot = House.GetInstance().scenepos2[index];
+					Debug.Log("家具没找到场景坐标编号" + spot.name);
+					Furniture furniture = new Furniture();
+					furniture.id = 0;
+					furniture.catid = cs.id;
+					furniture.transform = House.GetInstance().scenepos2[index];
+					House.GetInstance().scenepos2.Remove(spot);
+					House.GetInstance().scenehaspos2.Add(furniture);
 					House.GetInstance().scene2cat.Add(houseCat);
 					break;
 				}
 				case 3:
 				{
-					int index5 = UnityEngine.Random.Range(0, House.GetInstance().scenepos3.Count);
+					int index = UnityEngine.Random.Range(0, House.GetInstance().scenepos3.Count);
 					Debug.Log("scenepos1" + House.GetInstance().scenepos3.Count);
-					Debug.Log(index5 + "  suiji zhi ");
-					transform.transform.position = House.GetInstance().scenepos3[index5].position;
-					transform.parent = this.transform;
-					Transform transform4 = House.GetInstance().scenepos3[index5];
-					Debug.Log("家具没找到场景坐标编号" + transform4.name);
-					Furniture furniture5 = new Furniture();
-					furniture5.id = 0;
-					furniture5.catid = cs.id;
-					furniture5.transform = House.GetInstance().scenepos3[index5];
-					House.GetInstance().scenepos3.Remove(transform4);
-					House.GetInstance().scenehaspos3.Add(furniture5);
+					Debug.Log(index + "  suiji zhi ");
+					cattrans.transform.position = House.GetInstance().scenepos3[index].position;
+					cattrans.parent = this.transform;
+					Transform spot = House.GetInstance().scenepos3[index];
+					Debug.Log("家具没找到场景坐标编号" + spot.name);
+					Furniture furniture = new Furniture();
+					furniture.id = 0;
+					furniture.catid = cs.id;
+					furniture.transform = House.GetInstance().scenepos3[index];
+					House.GetInstance().scenepos3.Remove(spot);
+					House.GetInstance().scenehaspos3.Add(furniture);
 					House.GetInstance().scene3cat.Add(houseCat);
 					break;
 				}
 				case 4:
 				{
-					int index6 = UnityEngine.Random.Range(0, House.GetInstance().scenepos4.Count);
+					int index = UnityEngine.Random.Range(0, House.GetInstance().scenepos4.Count);
 					Debug.Log("scenepos1" + House.GetInstance().scenepos4.Count);
-					Debug.Log(index6 + "  suiji zhi ");
-					transform.transform.position = House.GetInstance().scenepos4[index6].position;
-					transform.parent = this.transform;
-					Transform transform5 = House.GetInstance().scenepos4[index6];
-					Debug.Log("家具没找到场景坐标编号" + transform5.name);
-					Furniture furniture6 = new Furniture();
-					furniture6.id = 0;
-					furniture6.catid = cs.id;
-					furniture6.transform = House.GetInstance().scenepos4[index6];
-					House.GetInstance().scenepos4.Remove(transform5);
-					House.GetInstance().scenehaspos4.Add(furniture6);
+					Debug.Log(index + "  suiji zhi ");
+					cattrans.transform.position = House.GetInstance().scenepos4[index].position;
+					cattrans.parent = this.transform;
+					Transform spot = House.GetInstance().scenepos4[index];
+					Debug.Log("家具没找到场景坐标编号" + spot.name);
+					Furniture furniture = new Furniture();
+					furniture.id = 0;
+					furniture.catid = cs.id;
+					furniture.transform = House.GetInstance().scenepos4[index];
+					House.GetInstance().scenepos4.Remove(spot);
+					House.GetInstance().scenehaspos4.Add(furniture);
 					House.GetInstance().scene4cat.Add(houseCat);
 					break;
 				}
 				}
 				if (cat.furnituresAnim.Count > 0)
 				{
-					string text4 = cat.furnituresAnim[UnityEngine.Random.Range(0, cat.furnituresAnim.Count)];
-					houseCat.SetAnimation(text4, true);
+					string anim = cat.furnituresAnim[UnityEngine.Random.Range(0, cat.furnituresAnim.Count)];
+					houseCat.SetAnimation(anim, true);
 				}
 			}
 		}
@@ -933,12 +933,12 @@ public class House
 
 	public void AddCat(CatSave cs)
 	{
-		Transform transform = OutSide.GetInstance().pool.Spawn("Cat0" + cs.id);
+		Transform cattrans = OutSide.GetInstance().pool.Spawn("Cat0" + cs.id);
 		HouseCat houseCat = new HouseCat();
 		DataManager.GetInstance().SetHouseTime();
-		transform.parent = this.transform;
-		houseCat.transform = transform;
-		transform.localScale = Vector3.one;
+		cattrans.parent = this.transform;
+		houseCat.transform = cattrans;
+		cattrans.localScale = Vector3.one;
 		houseCat.id = cs.id;
 		houseCat.Init();
 		houseCat.SetSortingOrder(1);
@@ -967,25 +967,25 @@ public class House
 					switch (DataManager.GetInstance().catsavedata.account.indoorscene)
 					{
 					case 1:
-						transform.transform.position = frun.transform.FindChild("catpos").transform.position;
+						cattrans.transform.position = frun.transform.FindChild("catpos").transform.position;
 						break;
 					case 2:
-						transform.transform.position = frun.transform.FindChild("catpos2").transform.position;
+						cattrans.transform.position = frun.transform.FindChild("catpos2").transform.position;
 						break;
 					case 3:
-						transform.transform.position = frun.transform.FindChild("catpos3").transform.position;
+						cattrans.transform.position = frun.transform.FindChild("catpos3").transform.position;
 						break;
 					case 4:
-						transform.transform.position = frun.transform.FindChild("catpos4").transform.position;
+						cattrans.transform.position = frun.transform.FindChild("catpos4").transform.position;
 						break;
 					}
-					transform.gameObject.SetActive(true);
-					transform.parent = this.transform;
+					cattrans.gameObject.SetActive(true);
+					cattrans.parent = this.transform;
 					List<string> anims = DataManager.GetInstance().GetFurniture(frun.id).anims;
 					if (anims.Count > 0)
 					{
-						string text = anims[UnityEngine.Random.Range(0, anims.Count)];
-						houseCat.SetAnimation(text, true);
+						string anim = anims[UnityEngine.Random.Range(0, anims.Count)];
+						houseCat.SetAnimation(anim, true);
 					}
 					houseCat.isteshucat = false;
 					PutCatPanel.GetInstance().catobj.Add(houseCat);
@@ -994,7 +994,7 @@ public class House
 				nowlise.Remove(frun);
 			}
 		}
-		bool flag = false;
+		bool placed = false;
 		CatInfo cat = DataManager.GetInstance().GetCat(cs.id);
 		if (cat.mustfurnitures.Count > 0)
 		{
@@ -1005,197 +1005,197 @@ public class House
 			});
 			while (mustfurn.Count > 0)
 			{
-				int index2 = UnityEngine.Random.Range(0, mustfurn.Count);
-				int num = mustfurn[index2];
-				if (num != 0)
+				int index = UnityEngine.Random.Range(0, mustfurn.Count);
+				int fid = mustfurn[index];
+				if (fid != 0)
 				{
-					if (this.IsHasFrun(num) || !this.IsFurn(num))
+					if (this.IsHasFrun(fid) || !this.IsFurn(fid))
 					{
-						mustfurn.Remove(num);
+						mustfurn.Remove(fid);
 						continue;
 					}
 					List<Vector3> vecs = new List<Vector3>();
-					Debug.Log("h" + num);
+					Debug.Log("h" + fid);
 					cat.selfposHouseDic.TryGetValue(DataManager.GetInstance().catsavedata.account.indoorscene, out vecs);
-					Vector3 vector = vecs[cat.mustfurnitures.IndexOf(num)];
-					bool flag2 = true;
+					Vector3 pos = vecs[cat.mustfurnitures.IndexOf(fid)];
+					bool free = true;
 					foreach (Vector3 item in this.hasVec)
 					{
-						if (Vector3.Distance(item, vector) <= 1f)
+						if (Vector3.Distance(item, pos) <= 1f)
 						{
-							flag2 = false;
+							free = false;
 							break;
 						}
 					}
-					if (!this.hasVec.Contains(vector) && flag2)
+					if (!this.hasVec.Contains(pos) && free)
 					{
-						flag = true;
-						this.hasVec.Add(vector);
+						placed = true;
+						this.hasVec.Add(pos);
 						Furniture furniture = new Furniture();
 						foreach (Furniture havefurn in this.havefurns)
 						{
-							if (havefurn.id == num)
+							if (havefurn.id == fid)
 							{
 								furniture = havefurn;
-								furniture.id = num;
+								furniture.id = fid;
 								furniture.catid = cs.id;
 								furniture.transform = havefurn.transform;
 								break;
 							}
 						}
 						PutCatPanel.GetInstance().hascat.Add(furniture);
-						foreach (Furniture havefurn2 in this.havefurns)
+						foreach (Furniture havefurn in this.havefurns)
 						{
-							if (havefurn2.id == num)
+							if (havefurn.id == fid)
 							{
-								this.havefurns.Remove(havefurn2);
+								this.havefurns.Remove(havefurn);
 								break;
 							}
 						}
-						transform.transform.position = vector;
-						transform.parent = this.transform;
+						cattrans.transform.position = pos;
+						cattrans.parent = this.transform;
 						if (cat.furnituresAnim.Count > 0)
 						{
-							string text2 = cat.furnituresAnim[UnityEngine.Random.Range(0, cat.furnituresAnim.Count)];
-							houseCat.SetAnimation(text2, true);
+							string anim = cat.furnituresAnim[UnityEngine.Random.Range(0, cat.furnituresAnim.Count)];
+							houseCat.SetAnimation(anim, true);
 						}
-						flag = true;
+						placed = true;
 						houseCat.isteshucat = true;
-						Debug.Log("Vec" + vector);
-						transform.gameObject.SetActive(true);
+						Debug.Log("Vec" + pos);
+						cattrans.gameObject.SetActive(true);
 						PutCatPanel.GetInstance().catobj.Add(houseCat);
 					}
 					else
 					{
-						flag = false;
+						placed = false;
 					}
 					break;
 				}
-				List<Vector3> vecs2 = new List<Vector3>();
-				cat.selfposHouseDic.TryGetValue(DataManager.GetInstance().catsavedata.account.indoorscene, out vecs2);
-				Vector3 vector2 = vecs2[cat.mustfurnitures.IndexOf(num)];
-				bool flag3 = true;
-				foreach (Vector3 item2 in this.hasVec)
+				List<Vector3> selfvecs = new List<Vector3>();
+				cat.selfposHouseDic.TryGetValue(DataManager.GetInstance().catsavedata.account.indoorscene, out selfvecs);
+				Vector3 selfpos = selfvecs[cat.mustfurnitures.IndexOf(fid)];
+				bool selffree = true;
+				foreach (Vector3 vec in this.hasVec)
 				{
-					if (Vector3.Distance(item2, vector2) <= 1f)
+					if (Vector3.Distance(vec, selfpos) <= 1f)
 					{
-						flag3 = false;
+						selffree = false;
 						break;
 					}
 				}
-				if (!this.hasVec.Contains(vector2) && flag3)
+				if (!this.hasVec.Contains(selfpos) && selffree)
 				{
-					this.hasVec.Add(vector2);
-					transform.transform.position = vector2;
-					transform.parent = this.transform;
+					this.hasVec.Add(selfpos);
+					cattrans.transform.position = selfpos;
+					cattrans.parent = this.transform;
 					if (cat.furnituresAnim.Count > 0)
 					{
-						string text3 = cat.furnituresAnim[UnityEngine.Random.Range(0, cat.furnituresAnim.Count)];
-						houseCat.SetAnimation(text3, true);
+						string anim = cat.furnituresAnim[UnityEngine.Random.Range(0, cat.furnituresAnim.Count)];
+						houseCat.SetAnimation(anim, true);
 					}
-					flag = true;
-					transform.gameObject.SetActive(true);
+					placed = true;
+					cattrans.gameObject.SetActive(true);
 					houseCat.isteshucat = true;
-					houseCat.vect = vector2;
+					houseCat.vect = selfpos;
 					PutCatPanel.GetInstance().catobj.Add(houseCat);
 				}
 				else
 				{
-					flag = false;
+					placed = false;
 				}
 				break;
 			}
 		}
-		if (!flag && nowlise.Count == 0)
+		if (!placed && nowlise.Count == 0)
 		{
 			switch (DataManager.GetInstance().catsavedata.account.indoorscene)
 			{
 			case 1:
 			{
-				int index3 = UnityEngine.Random.Range(0, this.scenepos1.Count);
+				int index = UnityEngine.Random.Range(0, this.scenepos1.Count);
 				Debug.Log("scenepos1" + this.scenepos1.Count);
-				Debug.Log(index3 + "  suiji zhi ");
-				transform.transform.position = this.scenepos1[index3].position;
-				transform.parent = this.transform;
-				transform.gameObject.SetActive(true);
-				Transform transform2 = this.scenepos1[index3];
-				Debug.Log("家具没找到场景坐标编号" + transform2.name);
-				Furniture furniture3 = new Furniture();
-				furniture3.id = 0;
-				furniture3.catid = cs.id;
-				furniture3.transform = this.scenepos1[index3];
-				this.scenepos1.Remove(transform2);
-				this.scenehaspos1.Add(furniture3);
+				Debug.Log(index + "  suiji zhi ");
+				cattrans.transform.position = this.scenepos1[index].position;
+				cattrans.parent = this.transform;
+				cattrans.gameObject.SetActive(true);
+				Transform spot = this.scenepos1[index];
+				Debug.Log("家具没找到场景坐标编号" + spot.name);
+				Furniture furniture = new Furniture();
+				furniture.id = 0;
+				furniture.catid = cs.id;
+				furniture.transform = this.scenepos1[index];
+				this.scenepos1.Remove(spot);
+				this.scenehaspos1.Add(furniture);
 				this.scene1cat.Add(houseCat);
 				break;
 			}
 			case 2:
 			{
-				int index4 = UnityEngine.Random.Range(0, this.scenepos2.Count);
+				int index = UnityEngine.Random.Range(0, this.scenepos2.Count);
 				Debug.Log("scenepos2" + this.scenepos2.Count);
-				Debug.Log(index4 + "  suiji zhi ");
-				transform.transform.position = this.scenepos2[index4].position;
-				transform.parent = this.transform;
-				transform.gameObject.SetActive(true);
-				Transform transform3 = this.scenepos2[index4];
-				Debug.Log("家具没找到场景坐标编号" + transform3.name);
-				Furniture furniture4 = new Furniture();
-				furniture4.id = 0;
-				furniture4.catid = cs.id;
-				furniture4.transform = this.scenepos2[index4];
-				this.scenepos2.Remove(transform3);
-				this.scenehaspos2.Add(furniture4);
+				Debug.Log(index + "  suiji zhi ");
+				cattrans.transform.position = this.scenepos2[index].position;
+				cattrans.parent = this.transform;
+				cattrans.gameObject.SetActive(true);
+				Transform spot = this.scenepos2[index];
+				Debug.Log("家具没找到场景坐标编号" + spot.name);
+				Furniture furniture = new Furniture();
+				furniture.id = 0;
+				furniture.catid = cs.id;
+				furniture.transform = this.scenepos2[index];
+				this.scenepos2.Remove(spot);
+				this.scenehaspos2.Add(furniture);
 				this.scene2cat.Add(houseCat);
 				break;
 			}
 			case 3:
 			{
-				int index5 = UnityEngine.Random.Range(0, this.scenepos3.Count);
+				int index = UnityEngine.Random.Range(0, this.scenepos3.Count);
 				Debug.Log("scenepos1" + this.scenepos3.Count);
-				Debug.Log(index5 + "  suiji zhi ");
-				transform.transform.position = this.scenepos3[index5].position;
-				transform.parent = this.transform;
-				transform.gameObject.SetActive(true);
-				Transform transform4 = this.scenepos3[index5];
-				Debug.Log("家具没找到场景坐标编号" + transform4.name);
-				Furniture furniture5 = new Furniture();
-				furniture5.id = 0;
-				furniture5.catid = cs.id;
-				furniture5.transform = this.scenepos3[index5];
-				this.scenepos3.Remove(transform4);
-				this.scenehaspos3.Add(furniture5);
+				Debug.Log(index + "  suiji zhi ");
+				cattrans.transform.position = this.scenepos3[index].position;
+				cattrans.parent = this.transform;
+				cattrans.gameObject.SetActive(true);
+				Transform spot = this.scenepos3[index];
+				Debug.Log("家具没找到场景坐标编号" + spot.name);
+				Furniture furniture = new Furniture();
+				furniture.id = 0;
+				furniture.catid = cs.id;
+				furniture.transform = this.scenepos3[index];
+				this.scenepos3.Remove(spot);
+				this.scenehaspos3.Add(furniture);
 				this.scene3cat.Add(houseCat);
 				break;
 			}
 			case 4:
 			{
-				int index6 = UnityEngine.Random.Range(0, this.scenepos4.Count);
+				int index = UnityEngine.Random.Range(0, this.scenepos4.Count);
 				Debug.Log("scenepos1" + this.scenepos4.Count);
-				Debug.Log(index6 + "  suiji zhi ");
-				transform.transform.position = this.scenepos4[index6].position;
-				transform.parent = this.transform;
-				transform.gameObject.SetActive(true);
-				Transform transform5 = this.scenepos4[index6];
-				Debug.Log("家具没找到场景坐标编号" + transform5.name);
-				Furniture furniture6 = new Furniture();
-				furniture6.id = 0;
-				furniture6.catid = cs.id;
-				furniture6.transform = this.scenepos4[index6];
-				this.scenepos4.Remove(transform5);
-				this.scenehaspos4.Add(furniture6);
+				Debug.Log(index + "  suiji zhi ");
+				cattrans.transform.position = this.scenepos4[index].position;
+				cattrans.parent = this.transform;
+				cattrans.gameObject.SetActive(true);
+				Transform spot = this.scenepos4[index];
+				Debug.Log("家具没找到场景坐标编号" + spot.name);
+				Furniture furniture = new Furniture();
+				furniture.id = 0;
+				furniture.catid = cs.id;
+				furniture.transform = this.scenepos4[index];
+				this.scenepos4.Remove(spot);
+				this.scenehaspos4.Add(furniture);
 				this.scene4cat.Add(houseCat);
 				break;
 			}
 			}
 			if (cat.furnituresAnim.Count > 0)
 			{
-				string text4 = cat.furnituresAnim[UnityEngine.Random.Range(0, cat.furnituresAnim.Count)];
-				houseCat.SetAnimation(text4, true);
+				string anim = cat.furnituresAnim[UnityEngine.Random.Range(0, cat.furnituresAnim.Count)];
+				houseCat.SetAnimation(anim, true);
 			}
 		}
-		foreach (Vector3 item3 in this.hasVec)
+		foreach (Vector3 vec in this.hasVec)
 		{
-			Debug.Log("add hou  Vector" + item3);
+			Debug.Log("add hou  Vector" + vec);
 		}
 	}
 
@@ -1244,9 +1244,9 @@ public class House
 
 	public void RemoveCat(int id)
 	{
-		foreach (Vector3 hasVec in this.hasVec)
+		foreach (Vector3 vec in this.hasVec)
 		{
-			Debug.Log("remove qian  Vector" + hasVec);
+			Debug.Log("remove qian  Vector" + vec);
 		}
 		for (int i = 0; i < PutCatPanel.GetInstance().catobj.Count; i++)
 		{
@@ -1295,21 +1295,21 @@ public class House
 					{
 						if (PutCatPanel.GetInstance().hascat[l].catid == id)
 						{
-							Furniture furniture2 = PutCatPanel.GetInstance().hascat[l];
-							PutCatPanel.GetInstance().hascat.Remove(furniture2);
-							furniture2.catid = 0;
+							Furniture furniture = PutCatPanel.GetInstance().hascat[l];
+							PutCatPanel.GetInstance().hascat.Remove(furniture);
+							furniture.catid = 0;
 							this.hasVec.Remove(PutCatPanel.GetInstance().catobj[k].transform.position);
-							House.GetInstance().havefurns.Add(furniture2);
+							House.GetInstance().havefurns.Add(furniture);
 						}
 					}
 				}
 				PutCatPanel.GetInstance().catobj[k].transform.gameObject.SetActive(false);
-				HouseCat houseCat2 = PutCatPanel.GetInstance().catobj[k];
-				if (houseCat2.hasfeed)
+				HouseCat houseCat = PutCatPanel.GetInstance().catobj[k];
+				if (houseCat.hasfeed)
 				{
-					houseCat2.DestroyUI();
+					houseCat.DestroyUI();
 				}
-				PutCatPanel.GetInstance().catobj.Remove(houseCat2);
+				PutCatPanel.GetInstance().catobj.Remove(houseCat);
 			}
 		}
 		for (int m = 0; m < PutCatPanel.GetInstance().catobj.Count; m++)
@@ -1322,148 +1322,148 @@ public class House
 				}
 				this.hasVec.Remove(PutCatPanel.GetInstance().catobj[m].vect);
 				PutCatPanel.GetInstance().catobj[m].transform.gameObject.SetActive(false);
-				HouseCat houseCat3 = PutCatPanel.GetInstance().catobj[m];
-				if (houseCat3.hasfeed)
+				HouseCat houseCat = PutCatPanel.GetInstance().catobj[m];
+				if (houseCat.hasfeed)
 				{
-					houseCat3.DestroyUI();
+					houseCat.DestroyUI();
 				}
-				PutCatPanel.GetInstance().catobj.Remove(houseCat3);
+				PutCatPanel.GetInstance().catobj.Remove(houseCat);
 			}
 		}
 		switch (DataManager.GetInstance().catsavedata.account.indoorscene)
 		{
 		case 1:
-			for (int num = 0; num < House.GetInstance().scene1cat.Count; num++)
+			for (int i = 0; i < House.GetInstance().scene1cat.Count; i++)
 			{
-				if (House.GetInstance().scene1cat[num].id == id)
+				if (House.GetInstance().scene1cat[i].id == id)
 				{
-					if (OutSide.GetInstance().pool.IsSpawned(House.GetInstance().scene1cat[num].transform))
+					if (OutSide.GetInstance().pool.IsSpawned(House.GetInstance().scene1cat[i].transform))
 					{
-						OutSide.GetInstance().pool.Despawn(House.GetInstance().scene1cat[num].transform);
+						OutSide.GetInstance().pool.Despawn(House.GetInstance().scene1cat[i].transform);
 					}
 					if (House.GetInstance().scenehaspos1.Count > 0)
 					{
-						for (int num2 = 0; num2 < House.GetInstance().scenehaspos1.Count; num2++)
+						for (int j = 0; j < House.GetInstance().scenehaspos1.Count; j++)
 						{
-							if (House.GetInstance().scenehaspos1[num2].catid == id)
+							if (House.GetInstance().scenehaspos1[j].catid == id)
 							{
-								Furniture furniture3 = House.GetInstance().scenehaspos1[num2];
-								House.GetInstance().scenehaspos1.Remove(furniture3);
-								furniture3.catid = 0;
-								House.GetInstance().scenepos1.Add(furniture3.transform);
+								Furniture furniture = House.GetInstance().scenehaspos1[j];
+								House.GetInstance().scenehaspos1.Remove(furniture);
+								furniture.catid = 0;
+								House.GetInstance().scenepos1.Add(furniture.transform);
 							}
 						}
 					}
-					House.GetInstance().scene1cat[num].transform.gameObject.SetActive(false);
-					HouseCat houseCat4 = House.GetInstance().scene1cat[num];
-					if (houseCat4.hasfeed)
+					House.GetInstance().scene1cat[i].transform.gameObject.SetActive(false);
+					HouseCat houseCat = House.GetInstance().scene1cat[i];
+					if (houseCat.hasfeed)
 					{
-						houseCat4.DestroyUI();
+						houseCat.DestroyUI();
 					}
-					House.GetInstance().scene1cat.Remove(houseCat4);
+					House.GetInstance().scene1cat.Remove(houseCat);
 				}
 			}
 			break;
 		case 2:
-			for (int num3 = 0; num3 < House.GetInstance().scene2cat.Count; num3++)
+			for (int i = 0; i < House.GetInstance().scene2cat.Count; i++)
 			{
-				if (House.GetInstance().scene2cat[num3].id == id)
+				if (House.GetInstance().scene2cat[i].id == id)
 				{
-					if (OutSide.GetInstance().pool.IsSpawned(House.GetInstance().scene2cat[num3].transform))
+					if (OutSide.GetInstance().pool.IsSpawned(House.GetInstance().scene2cat[i].transform))
 					{
-						OutSide.GetInstance().pool.Despawn(House.GetInstance().scene2cat[num3].transform);
+						OutSide.GetInstance().pool.Despawn(House.GetInstance().scene2cat[i].transform);
 					}
 					if (House.GetInstance().scenehaspos2.Count > 0)
 					{
-						for (int num4 = 0; num4 < House.GetInstance().scenehaspos2.Count; num4++)
+						for (int j = 0; j < House.GetInstance().scenehaspos2.Count; j++)
 						{
-							if (House.GetInstance().scenehaspos2[num4].catid == id)
+							if (House.GetInstance().scenehaspos2[j].catid == id)
 							{
-								Furniture furniture4 = House.GetInstance().scenehaspos2[num4];
-								House.GetInstance().scenehaspos2.Remove(furniture4);
-								furniture4.catid = 0;
-								House.GetInstance().scenepos2.Add(furniture4.transform);
+								Furniture furniture = House.GetInstance().scenehaspos2[j];
+								House.GetInstance().scenehaspos2.Remove(furniture);
+								furniture.catid = 0;
+								House.GetInstance().scenepos2.Add(furniture.transform);
 							}
 						}
 					}
-					House.GetInstance().scene2cat[num3].transform.gameObject.SetActive(false);
-					HouseCat houseCat5 = House.GetInstance().scene2cat[num3];
-					if (houseCat5.hasfeed)
+					House.GetInstance().scene2cat[i].transform.gameObject.SetActive(false);
+					HouseCat houseCat = House.GetInstance().scene2cat[i];
+					if (houseCat.hasfeed)
 					{
-						houseCat5.DestroyUI();
+						houseCat.DestroyUI();
 					}
-					House.GetInstance().scene2cat.Remove(houseCat5);
+					House.GetInstance().scene2cat.Remove(houseCat);
 				}
 			}
 			break;
 		case 3:
-			for (int num5 = 0; num5 < House.GetInstance().scene3cat.Count; num5++)
+			for (int i = 0; i < House.GetInstance().scene3cat.Count; i++)
 			{
-				if (House.GetInstance().scene3cat[num5].id == id)
+				if (House.GetInstance().scene3cat[i].id == id)
 				{
-					if (OutSide.GetInstance().pool.IsSpawned(House.GetInstance().scene3cat[num5].transform))
+					if (OutSide.GetInstance().pool.IsSpawned(House.GetInstance().scene3cat[i].transform))
 					{
-						OutSide.GetInstance().pool.Despawn(House.GetInstance().scene3cat[num5].transform);
+						OutSide.GetInstance().pool.Despawn(House.GetInstance().scene3cat[i].transform);
 					}
 					if (House.GetInstance().scenehaspos3.Count > 0)
 					{
-						for (int num6 = 0; num6 < House.GetInstance().scenehaspos3.Count; num6++)
+						for (int j = 0; j < House.GetInstance().scenehaspos3.Count; j++)
 						{
-							if (House.GetInstance().scenehaspos3[num6].catid == id)
+							if (House.GetInstance().scenehaspos3[j].catid == id)
 							{
-								Furniture furniture5 = House.GetInstance().scenehaspos3[num6];
-								House.GetInstance().scenehaspos3.Remove(furniture5);
-								furniture5.catid = 0;
-								House.GetInstance().scenepos3.Add(furniture5.transform);
+								Furniture furniture = House.GetInstance().scenehaspos3[j];
+								House.GetInstance().scenehaspos3.Remove(furniture);
+								furniture.catid = 0;
+								House.GetInstance().scenepos3.Add(furniture.transform);
 							}
 						}
 					}
-					House.GetInstance().scene3cat[num5].transform.gameObject.SetActive(false);
-					HouseCat houseCat6 = House.GetInstance().scene3cat[num5];
-					if (houseCat6.hasfeed)
+					House.GetInstance().scene3cat[i].transform.gameObject.SetActive(false);
+					HouseCat houseCat = House.GetInstance().scene3cat[i];
+					if (houseCat.hasfeed)
 					{
-						houseCat6.DestroyUI();
+						houseCat.DestroyUI();
 					}
-					House.GetInstance().scene3cat.Remove(houseCat6);
+					House.GetInstance().scene3cat.Remove(houseCat);
 				}
 			}
 			break;
 		case 4:
-			for (int num7 = 0; num7 < House.GetInstance().scene4cat.Count; num7++)
+			for (int i = 0; i < House.GetInstance().scene4cat.Count; i++)
 			{
-				if (House.GetInstance().scene4cat[num7].id == id)
+				if (House.GetInstance().scene4cat[i].id == id)
 				{
-					if (OutSide.GetInstance().pool.IsSpawned(House.GetInstance().scene4cat[num7].transform))
+					if (OutSide.GetInstance().pool.IsSpawned(House.GetInstance().scene4cat[i].transform))
 					{
-						OutSide.GetInstance().pool.Despawn(House.GetInstance().scene4cat[num7].transform);
+						OutSide.GetInstance().pool.Despawn(House.GetInstance().scene4cat[i].transform);
 					}
 					if (House.GetInstance().scenehaspos4.Count > 0)
 					{
-						for (int num8 = 0; num8 < House.GetInstance().scenehaspos4.Count; num8++)
+						for (int j = 0; j < House.GetInstance().scenehaspos4.Count; j++)
 						{
-							if (House.GetInstance().scenehaspos4[num8].catid == id)
+							if (House.GetInstance().scenehaspos4[j].catid == id)
 							{
-								Furniture furniture6 = House.GetInstance().scenehaspos4[num8];
-								House.GetInstance().scenehaspos4.Remove(furniture6);
-								furniture6.catid = 0;
-								House.GetInstance().scenepos4.Add(furniture6.transform);
+								Furniture furniture = House.GetInstance().scenehaspos4[j];
+								House.GetInstance().scenehaspos4.Remove(furniture);
+								furniture.catid = 0;
+								House.GetInstance().scenepos4.Add(furniture.transform);
 							}
 						}
 					}
-					House.GetInstance().scene4cat[num7].transform.gameObject.SetActive(false);
-					HouseCat houseCat7 = House.GetInstance().scene4cat[num7];
-					if (houseCat7.hasfeed)
+					House.GetInstance().scene4cat[i].transform.gameObject.SetActive(false);
+					HouseCat houseCat = House.GetInstance().scene4cat[i];
+					if (houseCat.hasfeed)
 					{
-						houseCat7.DestroyUI();
+						houseCat.DestroyUI();
 					}
-					House.GetInstance().scene4cat.Remove(houseCat7);
+					House.GetInstance().scene4cat.Remove(houseCat);
 				}
 			}
 			break;
 		}
-		foreach (Vector3 hasVec2 in this.hasVec)
+		foreach (Vector3 vec in this.hasVec)
 		{
-			Debug.Log("remove hou  Vector" + hasVec2);
+			Debug.Log("remove hou  Vector" + vec);
 		}
 	}
 
@@ -1476,19 +1476,19 @@ public class House
 				GameObject gameObject = this.transform.FindChild("Furniture0" + furniture.id).gameObject;
 				if ((bool)gameObject)
 				{
-					float[] array = new float[2];
+					float[] pos = new float[2];
 					string scenePosStr = DataManager.GetInstance().GetFurnitureScenePosStr(furniture.id, DataManager.GetInstance().GetIndoorScene());
-					string[] array2 = scenePosStr.Split(',');
-					array[0] = float.Parse(array2[0], CultureInfo.InvariantCulture);
-					array[1] = float.Parse(array2[1], CultureInfo.InvariantCulture);
+					string[] xy = scenePosStr.Split(',');
+					pos[0] = float.Parse(xy[0], CultureInfo.InvariantCulture);
+					pos[1] = float.Parse(xy[1], CultureInfo.InvariantCulture);
 					Vector3 localPosition = Vector3.zero;
-					localPosition = new Vector3(array[0], array[1]);
+					localPosition = new Vector3(pos[0], pos[1]);
 					gameObject.transform.position = localPosition;
-					Furniture furniture2 = new Furniture();
-					furniture2.id = furniture.id;
-					furniture2.transform = gameObject.transform;
-					furniture2.catid = 0;
-					this.furnitures.Add(furniture2);
+					Furniture furn = new Furniture();
+					furn.id = furniture.id;
+					furn.transform = gameObject.transform;
+					furn.catid = 0;
+					this.furnitures.Add(furn);
 				}
 				else
 				{
@@ -1526,12 +1526,12 @@ public class House
 		this.songdaoju = 15;
 		this.issonglitwo = 0;
 		this.hangandu = 15;
-		foreach (int item2 in this.furnid)
+		foreach (int fid in this.furnid)
 		{
-			FurnitureInfo furniture3 = DataManager.GetInstance().GetFurniture(item2);
-			this.hangandu += furniture3.addCatFavorProbability;
-			this.issonglitwo += furniture3.addCatFindDoubleItemProbability;
-			this.songdaoju += furniture3.addCatFindItemProbability;
+			FurnitureInfo furniture = DataManager.GetInstance().GetFurniture(fid);
+			this.hangandu += furniture.addCatFavorProbability;
+			this.issonglitwo += furniture.addCatFindDoubleItemProbability;
+			this.songdaoju += furniture.addCatFindItemProbability;
 		}
 	}
 
