@@ -22,6 +22,8 @@ public class HouseCat
     private SkeletonAnimation skeletonanimation;
     public Vector3 vect = Vector3.zero;
     public GameObject t = new GameObject();
+    //  t 是否仍是初始的空物体
+    public bool tisplaceholder = true;
     //  房子猫猫
     public HouseCat()
     {
