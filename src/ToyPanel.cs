@@ -144,14 +144,6 @@ public class ToyPanel : PanelBase
 			nameLabel.text = string.Empty;
 			noteLabel.text = string.Empty;
             iconSprite.spriteName = string.Empty;
-            for (int i = 0; i < cats.Length; i++)
-			{
-                dis[i].spriteName = "zuowei_3";
-                dis[i].transform.localPosition = Vector3.zero;
-                dis[i].MakePixelPerfect();
-                qualitys[i].enabled = false;
-			}
-
         }
         else
         {
@@ -192,14 +184,15 @@ public class ToyPanel : PanelBase
                 qualitys[i].MakePixelPerfect();
                 qualitys[i].transform.localScale = Vector3.one * 0.8f;
 			}
-            for (int i = toy.showcats.Count; i < cats.Length; i++)
-            {
-                dis[i].spriteName = "zuowei_3";
-                dis[i].transform.localPosition = Vector3.zero;
-                dis[i].MakePixelPerfect();
-                qualitys[i].enabled = false;
-            }
         }
+        // Slots without a cat show the empty seat.
+        for (int i = toy == null ? 0 : toy.showcats.Count; i < cats.Length; i++)
+		{
+            dis[i].spriteName = "zuowei_3";
+            dis[i].transform.localPosition = Vector3.zero;
+            dis[i].MakePixelPerfect();
+            qualitys[i].enabled = false;
+		}
     }
 
     private void OnClick(GameObject obj)
