@@ -92,7 +92,7 @@ public class House
 		{
 			CatInfo cat = DataManager.GetInstance().GetCat(catid);
 			string texts = cat.housetalk[UnityEngine.Random.Range(0, cat.housetalk.Count)];
-			if (houstCAt.tisplaceholder) { GameObject.Destroy(houstCAt.t); houstCAt.tisplaceholder = false; }
+			houstCAt.DropPlaceholder();
 			if (houstCAt.transform.localPosition.x < -5f)
 			{
 				houstCAt.t = UIControl.GetInstance().InitSayHouse2(houstCAt.transform.FindChild("head").position + new Vector3(1f, 1f, 0f), texts);

@@ -23,7 +23,7 @@ public class HouseCat
     public Vector3 vect = Vector3.zero;
     public GameObject t = new GameObject();
     //  t 是否仍是初始的空物体
-    public bool tisplaceholder = true;
+    private bool tisplaceholder = true;
     //  房子猫猫
     public HouseCat()
     {
@@ -37,6 +37,15 @@ public class HouseCat
         // be set before Init runs.
         mono.OnUpdate = Update;
         t.gameObject.SetActive(false);
+    }
+    //  第一个气泡替换 t 之前，销毁初始的空物体
+    public void DropPlaceholder()
+    {
+        if (tisplaceholder)
+        {
+            UnityEngine.Object.Destroy(t);
+            tisplaceholder = false;
+        }
     }
     public void RefNeed(CatNeedType cnt)
     {

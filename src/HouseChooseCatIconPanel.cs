@@ -63,7 +63,7 @@ public class HouseChooseCatIconPanel : PanelBase
 			if(!hc.t.activeSelf){
 				CatInfo cati = DataManager.GetInstance().GetCat(catid);
 				string say = cati.housetalk[Random.Range(0,cati.housetalk.Count)];
-				if(hc.tisplaceholder){ GameObject.Destroy(hc.t); hc.tisplaceholder = false; }
+				hc.DropPlaceholder();
 				if(hc.transform.localPosition.x < -5f){
 					hc.t = UIControl.GetInstance().InitSayHouse2(hc.transform.FindChild("head").position + new Vector3(1f,1f,0f),say);
 				}else{
@@ -95,7 +95,7 @@ public class HouseChooseCatIconPanel : PanelBase
 				if(!hc.t.activeSelf){
 					CatInfo cati = DataManager.GetInstance().GetCat(catid);
 					string say = cati.housetalk[Random.Range(0,cati.housetalk.Count)];
-					if(hc.tisplaceholder){ GameObject.Destroy(hc.t); hc.tisplaceholder = false; }
+					hc.DropPlaceholder();
 					if(hc.transform.localPosition.x < -5f){
 						hc.t = UIControl.GetInstance().InitSayHouse2(hc.transform.FindChild("head").position + new Vector3(1f,1f,0f),say);
 					}else{
