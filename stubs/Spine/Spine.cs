@@ -77,7 +77,7 @@ namespace Spine.Unity
         public Spine.AnimationState state = new Spine.AnimationState();
         public Spine.Skeleton skeleton { get; private set; }
 
-        public string AnimationName { get { return state == null ? null : state.Current(0); } }
+        public string AnimationName { get { return state.Current(0); } }
 
         void Awake() { Initialize(false); }
 
@@ -89,7 +89,7 @@ namespace Spine.Unity
             if (overwrite) state = new Spine.AnimationState();
         }
 
-        void Update() { if (state != null) state.Update(UnityEngine.Time.deltaTime * timeScale); }
+        void Update() { state.Update(UnityEngine.Time.deltaTime * timeScale); }
     }
 }
 
