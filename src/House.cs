@@ -717,7 +717,7 @@ public class House
 			}
 			bool placed = false;
 			CatInfo cat = DataManager.GetInstance().GetCat(cs.id);
-			if (cat.mustfurnitures.Count > 0)
+			if (nowlise.Count == 0 && cat.mustfurnitures.Count > 0)
 			{
 				List<int> mustfurn = new List<int>();
 				cat.mustfurnitures.ForEach(delegate(int i)
@@ -997,7 +997,7 @@ public class House
 		}
 		bool placed = false;
 		CatInfo cat = DataManager.GetInstance().GetCat(cs.id);
-		if (cat.mustfurnitures.Count > 0)
+		if (nowlise.Count == 0 && cat.mustfurnitures.Count > 0)
 		{
 			List<int> mustfurn = new List<int>();
 			cat.mustfurnitures.ForEach(delegate(int i)

@@ -129,6 +129,33 @@ public class HouseTests
     }
 
     [Fact]
+    public void ACatOnItsFurnitureTakesOnePlace()
+    {
+        using (new Game())
+        {
+            // Scene 3 shows piece 2 (every scene's) and piece 10, whose cats include 13; 13 also has its own spot by piece 2.
+            Game.Data_.BuyScene(3);
+            Game.Data_.SetIndoorScene(3);
+            Game.Data_.SetFurnitureLevel(2, 1);
+            Game.Data_.SetFurnitureLevel(10, 1);
+            Game.Data_.SetCatLevel(13, 1);
+            Game.Data_.SetCatLevel(7, 1);
+            Game.Data_.SetCatPutInScene(13, 1);
+            Game.Data_.UnlockHouse();
+            Game.Click("UI/OutSideUI/OutSideOperation/movement/ChangeSceneBtn");
+            Game.Click("UI/Common/ChangeScenePanel/HouseBtn");
+            Assert.Single(PutCatPanel.GetInstance().catobj, c => c.id == 13);
+            // Out and in again through the panel; two pieces make room for cat 7 too.
+            Game.Click(H + "movement/PutCatBtn");
+            Game.Click(PutCatIcon(13));
+            Game.Click(PutCatIcon(13));
+            Game.Click(PutCatIcon(7));
+            Assert.True(Game.Data_.GetCatSave(7).putinscene);
+            Assert.Single(PutCatPanel.GetInstance().catobj, c => c.id == 13);
+        }
+    }
+
+    [Fact]
     public void TendAHouseCatThatNeedsCare()
     {
         using (new Game())
