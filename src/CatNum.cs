@@ -170,7 +170,7 @@ public class CatNum
     }
     public static string ShowNum(float num)
     {
-        int t = num.ToString().Length;
+        int t = num.ToString("F0").Length;
         if (t > 6)
         {
             string extra = string.Empty;
@@ -277,17 +277,22 @@ public class CatNum
         for (int i = a.nums.Length - 1; i >= 0; i--)
             if (b.nums[i] > 0)
             {
-                return a.nums[i] / b.nums[i];
+                double x = 0;
+                for (int j = 0; j < a.nums.Length; j++)
+                    x += a.nums[j] * Math.Pow(1000, j - i);
+                return (float)(x / b.nums[i]);
             }
         return 0;
     }
     public static bool operator ==(CatNum a, CatNum b)
     {
-        return false;
+        if (ReferenceEquals(a, null) || ReferenceEquals(b, null))
+            return ReferenceEquals(a, b);
+        return a >= b && a <= b;
     }
     public static bool operator !=(CatNum a, CatNum b)
     {
-        return false;
+        return !(a == b);
     }
 
 }

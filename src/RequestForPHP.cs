@@ -46,7 +46,15 @@ public class RequestForPHP
         {
             HttpGetStringQueueInfo info;
             lock (httpgetstringqueue) info = httpgetstringqueue.Dequeue();
-            info.action(info.html);
+            try
+            {
+                info.action(info.html);
+            }
+            catch (System.Exception msg)
+            {
+                WriteDebugLog.debuglog(msg.Message);
+                info.action("Error");
+            }
         }
     }
 
@@ -1206,7 +1214,7 @@ public class RequestForPHP
         string signkey = GetMD5HashFromFile(key);
 
 
-        string param = "user_id=" + userid + "&cat_team=" + catteamstr + "&info=" + infostr + "&photo=" + photo + "&total_power=" + totalpower + "&sign=" + signkey;
+        string param = "user_id=" + userid + "&cat_team=" + WebUtility.UrlEncode(catteamstr) + "&info=" + WebUtility.UrlEncode(infostr) + "&photo=" + photo + "&total_power=" + totalpower + "&sign=" + signkey;
 
 
 
@@ -1329,7 +1337,7 @@ public class RequestForPHP
         string sign = plat + uid + nickname + photo + appkey;
         string signkey = GetMD5HashFromFile(sign);
 
-        string param = "cid=" + plat + "&guid=" + uid + "&nickname=" + nickname + "&photo=" + photo + "&sign=" + signkey;
+        string param = "cid=" + plat + "&guid=" + uid + "&nickname=" + WebUtility.UrlEncode(nickname) + "&photo=" + photo + "&sign=" + signkey;
         string mainwebsiteurl = base_url + login_url;
         WriteDebugLog.debuglog("url=" + mainwebsiteurl);
         var mykey = "LoginToPHP";
@@ -1359,7 +1367,7 @@ public class RequestForPHP
                 loadingPanel.IsLostAccount = true;
                 loadingPanel.startLoading.Remove(mykey);
             }
-
+            loadingPanel.startLoading.Remove(mykey);
 
         });
         if (!re)
@@ -1447,7 +1455,7 @@ public class RequestForPHP
                 DataManager.GetInstance().SetUserId(System.Convert.ToInt32(userID));
                 loadingPanel.startLoading.Remove(mykey);
             }
-
+            loadingPanel.startLoading.Remove(mykey);
 
 
 

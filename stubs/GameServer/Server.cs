@@ -181,25 +181,15 @@ namespace GameServer
             context.Response.Close();
         }
 
-        // The names the client sends. Its form bodies go unencoded ("cat_team={...}&info={...}"), so a piece
-        // that does not start with one of these names and "=" belongs to the value before it.
-        static readonly string[] names = { "cid", "guid", "nickname", "photo", "sign", "user_id", "target_user_id",
-            "cat_team", "info", "total_power", "position", "code" };
-
+        // The fields of a query or form body, each value URL-encoded.
         static void ReadParams(string text, Dictionary<string, string> p)
         {
-            string last = null;
             foreach (string piece in text.Split('&'))
             {
                 int eq = piece.IndexOf('=');
-                if (eq > 0 && Array.IndexOf(names, piece.Substring(0, eq)) >= 0)
+                if (eq > 0)
                 {
-                    last = piece.Substring(0, eq);
-                    p[last] = piece.Substring(eq + 1);
-                }
-                else if (last != null)
-                {
-                    p[last] += "&" + piece;
+                    p[piece.Substring(0, eq)] = WebUtility.UrlDecode(piece.Substring(eq + 1));
                 }
             }
         }
