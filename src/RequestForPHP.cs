@@ -1359,13 +1359,11 @@ public class RequestForPHP
             {
                 userID = jd["data"]["user_id"].ToString();
                 DataManager.GetInstance().SetUserId(System.Convert.ToInt32(userID));
-                loadingPanel.startLoading.Remove(mykey);
             }
             else if (result == "-999")
             {
                 WriteDebugLog.Log("账号被封咯 ~~~~");
                 loadingPanel.IsLostAccount = true;
-                loadingPanel.startLoading.Remove(mykey);
             }
             loadingPanel.startLoading.Remove(mykey);
 
@@ -1453,7 +1451,6 @@ public class RequestForPHP
             {
                 userID = jd["data"]["user_id"].ToString();
                 DataManager.GetInstance().SetUserId(System.Convert.ToInt32(userID));
-                loadingPanel.startLoading.Remove(mykey);
             }
             loadingPanel.startLoading.Remove(mykey);
 

@@ -6,14 +6,14 @@ public class HouseTests
 {
     const string H = "UI/HouseUI/HouseOperation/";
 
-    // Through the menus, as a player who has the house (the game unlocks it when a reward closes).
-    static void GoHouse()
+    // Through the menus, as a player who has the house (the game unlocks it when a reward closes), into its scene.
+    static void GoHouse(int scene = 1)
     {
         Game.Data_.UnlockHouse();
         Game.Click("UI/OutSideUI/OutSideOperation/movement/ChangeSceneBtn");
         Game.Click("UI/Common/ChangeScenePanel/HouseBtn");
         Assert.Equal(GameMode.HOUSE, GameManager.gamemode);
-        Assert.True(Game.Active("GameObject/House(Clone)/scene01"));
+        Assert.True(Game.Active("GameObject/House(Clone)/scene0" + scene));
     }
 
     [Fact]
@@ -141,9 +141,7 @@ public class HouseTests
             Game.Data_.SetCatLevel(13, 1);
             Game.Data_.SetCatLevel(7, 1);
             Game.Data_.SetCatPutInScene(13, 1);
-            Game.Data_.UnlockHouse();
-            Game.Click("UI/OutSideUI/OutSideOperation/movement/ChangeSceneBtn");
-            Game.Click("UI/Common/ChangeScenePanel/HouseBtn");
+            GoHouse(3);
             Assert.Single(PutCatPanel.GetInstance().catobj, c => c.id == 13);
             // Out and in again through the panel; two pieces make room for cat 7 too.
             Game.Click(H + "movement/PutCatBtn");
